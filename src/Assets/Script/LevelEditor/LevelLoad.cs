@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Script.LevelEditor{
+    public class LevelLoad
+    {
+
+
+
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class EffectDeleteCollide : MonoBehaviour {
+
+	public void OnTriggerEnter(Collider c){
+		Object.Destroy(this.gameObject);
+	}
+	
+	public void OnColliderEnter(Collision c){
+		Object.Destroy(this.gameObject);
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Common.CustomedMath;
+
+public class IMover : IObject
+{
+	public virtual void Update(){
+		updatePosition();
+	}
+
+	public virtual void updatePosition(){}
+
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using Common.CustomedMath;
+
+public class MoverCircle : IMover
+{
+	public bool rotate = false;
+	public bool isLocal = false;
+	public Vector2 positionPivot = new Vector2();
+	public float radius = 5f;
+	public float speed = 1f; 
+	public override void  updatePosition(){
+		if(rotate){
+			myTransform.eulerAngles = new Vector3(0,0,Level.timeLevel*speed);
+		}else
+		{
+			float indice = Time.time*speed;
+			if(isLocal){
+				myTransform.localPosition = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin( indice) * radius,-Mathf.Cos(indice)*radius);
+			}else{
+				myTransform.position = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin(indice) * radius,-Mathf.Cos(indice)*radius);
+			}
+		}
+	}
+}
