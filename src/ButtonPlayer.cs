@@ -2,7 +2,6 @@ using UnityEngine;
 
 using SmoothMoves;
 using Assets.Script.Item;
-using Assets.Assets.Script.Item;
 
 
     public class ButtonPlayer : ITakeable, ITrigger

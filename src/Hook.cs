@@ -3,7 +3,6 @@ using Assets.Script;
 using Assets.Script.Item;
 using Assets.Script.LevelSaving;
 using SmoothMoves;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 using Random = System.Random;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.CustomedMath;
 
 public class IMover : IObject
 {

@@ -659,7 +659,7 @@ public class Player : IObject, Assets.Script.IReset
         destroyPlayer();
         Debug.Log("[Player]Done");
         renderer.enabled = true;
-        Level.getInstance().restart(killer: false);
+        Level.getInstance().restart(overideStartLevel: false);
     }
 
     public void destroyPlayer() {

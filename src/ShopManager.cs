@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Script.Shop;
 using Assets.Script.LevelSaving;
-using Assets.Script.Language;
 
 
 public class ShopManager : MonoBehaviour

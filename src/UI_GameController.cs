@@ -3,12 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Assets.Script.LevelSaving;
-using Assets.Script.Boss;
-using Assets.Script.Utils.Audio;
 using Assets.Script.Utils;
-using Assets.Script.Utils.Profile;
-using Assets.Script.Utils.ABTests;
-using Assets.Script.Services.Sharing.Internal.Data.Share;
 
 #if UNITY_EDITOR
 using UnityEditor;

@@ -14,7 +14,6 @@ using System;
 
 using System.Linq;
 
-using Assets.Script.Level;
 using Assets.Script.LevelSaving;
 using Assets.Script.Utils;
 

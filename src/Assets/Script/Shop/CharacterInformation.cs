@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Assets.Script.LevelSaving;
-using Assets.Script.Language;
 
 namespace Assets.Script.Shop
 {

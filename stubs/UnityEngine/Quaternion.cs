@@ -1,0 +1,173 @@
+// Stand-in for UnityEngine.Quaternion (Unity engine): rotations with identity, Euler (Unity's
+// z, then x, then y order), AngleAxis, eulerAngles in 0..360, composition, rotating a vector,
+// Inverse, Dot, Angle, Lerp and Slerp.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            Vector3 n = axis.normalized;
+            double half = angle * Math.PI / 360.0;
+            float s = (float)Math.Sin(half);
+            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
+        }
+
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        }
+
+        public static Quaternion Euler(Vector3 euler)
+        {
+            return Euler(euler.x, euler.y, euler.z);
+        }
+
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                // Rotation matrix terms of R = Ry * Rx * Rz.
+                double r12 = 2.0 * ((double)y * z - (double)w * x);
+                double r02 = 2.0 * ((double)x * z + (double)w * y);
+                double r22 = 1.0 - 2.0 * ((double)x * x + (double)y * y);
+                double r10 = 2.0 * ((double)x * y + (double)w * z);
+                double r11 = 1.0 - 2.0 * ((double)x * x + (double)z * z);
+                double ex = Math.Asin(Math.Max(-1.0, Math.Min(1.0, -r12)));
+                double ey, ez;
+                if (Math.Abs(r12) < 0.9999999)
+                {
+                    ey = Math.Atan2(r02, r22);
+                    ez = Math.Atan2(r10, r11);
+                }
+                else
+                {
+                    double r00 = 1.0 - 2.0 * ((double)y * y + (double)z * z);
+                    double r20 = 2.0 * ((double)x * z - (double)w * y);
+                    ey = Math.Atan2(-r20, r00);
+                    ez = 0.0;
+                }
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+            }
+            set
+            {
+                this = Euler(value);
+            }
+        }
+
+        private static float Degrees(double radians)
+        {
+            double d = radians * 180.0 / Math.PI % 360.0;
+            if (d <= 0.0)
+            {
+                d += 360.0;
+            }
+            float f = (float)d;
+            return f >= 360f ? 0f : f;
+        }
+
+        public static Quaternion Inverse(Quaternion q)
+        {
+            float n = Dot(q, q);
+            return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
+        }
+
+        public static float Dot(Quaternion a, Quaternion b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        }
+
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return (float)(2.0 * Math.Acos(d) * 180.0 / Math.PI);
+        }
+
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float s = Dot(a, b) < 0f ? -1f : 1f;
+            return Normalized(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
+                a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
+        }
+
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            double d = Dot(a, b);
+            float s = 1f;
+            if (d < 0.0)
+            {
+                d = -d;
+                s = -1f;
+            }
+            if (d > 0.9995)
+            {
+                return Lerp(a, b, t);
+            }
+            double theta = Math.Acos(d);
+            float wa = (float)(Math.Sin((1.0 - t) * theta) / Math.Sin(theta));
+            float wb = s * (float)(Math.Sin(t * theta) / Math.Sin(theta));
+            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+        }
+
+        private static Quaternion Normalized(Quaternion q)
+        {
+            float m = (float)Math.Sqrt(Dot(q, q));
+            return m > 0f ? new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m) : identity;
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+                a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = 2f * Vector3.Cross(u, v);
+            return v + q.w * t + Vector3.Cross(u, t);
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
+        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+
+        public override bool Equals(object other)
+        {
+            return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
+        }
+
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
+        }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+        }
+    }
+}
