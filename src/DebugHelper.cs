@@ -29,6 +29,10 @@ public class DebugHelper : MonoBehaviour {
 
 	public InfoPlayer infoPlayer = new InfoPlayer();
 
+	void Start(){
+		StartCoroutine(UpdateInfo());
+	}
+
 	public IEnumerator UpdateInfo(){
 		while(true){
 			yield return new WaitForSeconds(secondBeforeUpdate);

@@ -6,6 +6,11 @@ public class DragManager : MonoBehaviour {
 
     public bool dragIsActive = true;
 	
+    void Update()
+    {
+        handlePC();
+    }
+
     void handlePC()
     {
         if (!dragIsActive)

@@ -1,7 +1,10 @@
 /*
- * Marks the level items the player can click (hooks, blocks, levers). Each declares its own
- * clicked(Vector2); nothing calls it through this interface.
+ * The level items the player can tap (hooks, blocks, levers); UI_Manager hands a tap that began and
+ * ended on the item to clicked.
  */
+using UnityEngine;
+
 public interface IClick
 {
+    void clicked(Vector2 position);
 }

@@ -89,6 +89,10 @@ public class LocalizationManager : MonoBehaviour
 		}
 
 		data.init();
+		foreach(LocalizationLanguage local in data.localizations)
+		{
+			data.check(local);
+		}
 		for (int i = 0; i < lines.Length; i++) {
 			String currentText = lines[i];
 			string[] delimeters = {"\""+CSV_SEPARATOR+"\""};

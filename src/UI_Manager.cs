@@ -40,6 +40,11 @@ public class UI_Manager : MonoBehaviour
                 bool m_touch = touches[currentTouch.fingerId].end(currentTouch);
                 if (m_touch)
                 {
+                    IClick click = touches[currentTouch.fingerId].touching.GetComponent(typeof(IClick)) as IClick;
+                    if (click != null)
+                    {
+                        click.clicked(currentTouch.position);
+                    }
                 }
                 touches.Remove(currentTouch.fingerId);
             }

@@ -10,7 +10,7 @@ namespace GameStart
     public static class Devices
     {
         // Movers without a creator hold world positions: these are where their levels put them.
-        static readonly Vector2 pendulumPivot = new Vector2(9, 7), spikePivot = new Vector2(4, 6);
+        static readonly Vector2 pendulumPivot = new Vector2(20, 7), spikePivot = new Vector2(9, 6);
 
         public static void Register()
         {
@@ -97,7 +97,7 @@ namespace GameStart
             Prefabs.Item(fire.gameObject);
 
             SpikeMoving moving = Prefabs.Thing<SpikeMoving>("SpikeMoving", "spike", 0.4f);
-            moving.waypoints = new List<Vector2> { new Vector2(-2, -2), new Vector2(2, -2) };
+            moving.waypoints = new List<Vector2> { new Vector2(-2, -2.5f), new Vector2(2, -2.5f) };
             moving.speed = 2;
             Prefabs.Item(moving.gameObject);
             SpikePendulum pendulum = Prefabs.Thing<SpikePendulum>("SpikePendulum", "spike_ball", 0.5f);
@@ -139,19 +139,24 @@ namespace GameStart
         // one-way and shooter hooks.
         public static void Forest2()
         {
-            At("Player", 0, 0);
-            At("HookGear", 0, 2, Gear(7, 0.05f));
-            At("Drawbridge", 4, -2, Bridge(7, new Vector2(4, -2), new Vector2(4, 2)));
-            At("LeverHook", 3, 4);
-            At("ButtonHook", 7, 0);
-            At("HookBomb", 10, 3);
-            At("HookOneWay", 13, 3);
-            At("HookShooter", 16, 3);
-            At("Key", 2.5f, 2);
-            At("Gem", 10, 5.5f);
-            At("Gem", 13, 5.5f);
-            At("Gem", 16, 5.5f);
-            At("Door", 19, 3);
+            Wide();
+            At("HookGear", 9, 3, Gear(7, 0.05f));
+            At("Drawbridge", 12, -2, Bridge(7, new Vector2(12, -2), new Vector2(12, 2)));
+            At("LeverHook", 4, 5);
+            At("ButtonHook", 15, 0);
+            At("HookBomb", 20, 3);
+            At("HookOneWay", 24, 3);
+            At("HookShooter", 28, 3);
+            At("Gem", 20, 5.5f);
+            At("Gem", 24, 5.5f);
+            At("Gem", 28, 5.5f);
+        }
+
+        // The first swing of Levels.Basic, then room to the right for the devices.
+        static void Wide()
+        {
+            Basic(0, 0);
+            Info.limitLevelCamera = new Rect(-12, -8, 48, 24);
         }
 
         static ICreateComponent Gear(int id, float speed)
@@ -176,47 +181,40 @@ namespace GameStart
         // A bumper, the movers (path, circle, pendulum, follow) and a fireball.
         public static void Desert1()
         {
-            At("Player", 0, 0);
-            At("Hook", 0, 2);
+            Wide();
             var bump = (Bumper.CreateComponentBumper)Prefab<Bumper>("Bumper").getCreator();
             bump.force = 10;
-            At("Bumper", 3, -2, bump).az = -30;
+            At("Bumper", 2, -3, bump).az = -30;
             var path = (MoverPath.CreateMoverPathComponent)Prefab<MoverPath>("HookPath").getCreator();
-            path.path = Vector2Serialize.toListVector2Serialize(new List<Vector2> { new Vector2(5, 3), new Vector2(8, 3) });
+            path.path = Vector2Serialize.toListVector2Serialize(new List<Vector2> { new Vector2(8, 3), new Vector2(11, 3) });
             path.speed = 1.5f;
-            At("HookPath", 5, 3, path);
-            At("HookCircle", 12, 3);
+            At("HookPath", 8, 3, path);
+            At("HookCircle", 15, 3);
             At("HookPendulum", pendulumPivot.x, pendulumPivot.y);
-            At("HookFollow", 15, 6, new CreateComponentMoverFollow(Prefabs.Items["HookFollow"]) { speed = 0.3f });
+            At("HookFollow", 24, 6, new CreateComponentMoverFollow(Prefabs.Items["HookFollow"]) { speed = 0.3f });
             var fire = (MoverFireBall.CreateMoverFireBallComponent)Prefab<MoverFireBall>("FireBall").getCreator();
             fire.time = 1.2f;
             At("FireBall", 6, -4, fire);
-            At("Key", 2.5f, 2);
-            At("Gem", 8, 4);
-            At("Gem", 12, 6);
-            At("Gem", 15, 3);
-            At("Door", 18, 3);
+            At("Gem", 9.5f, 5);
+            At("Gem", 15, 6);
+            At("Gem", 20, 3);
         }
 
         // Moving and pendulum spikes, the bee nest, the blocks, a combo gem and terrain.
         public static void Graveyard1()
         {
-            At("Player", 0, 0);
-            At("Hook", 0, 2);
-            At("Key", 2.5f, 2);
+            Wide();
+            At("Combo", 0, 4.5f);
+            Ring("Gem", 0, 2, 2.5f, 120, 60, 2);
             At("SpikeMoving", 0, -2);
             At("SpikePendulum", spikePivot.x, spikePivot.y);
-            At("BeeNest", 8, 5);
-            At("Hook", 4.5f, 2);
-            At("Block", 3, 4);
-            At("BlockSpam", 4, 4);
-            At("BlockHit", 6, 0);
-            At("Combo", 0, 4.5f);
-            Ring("Gem", 4.5f, 2, 2.5f, 60, 120, 3);
+            At("BeeNest", 12, 5);
+            At("Block", 7, 4);
+            At("BlockSpam", 8, 4);
+            At("BlockHit", 10, 0);
             var ground = new CreateComponentTerrain(Prefabs.Items["Terrain"]);
             ground.pathVertex = Vector2Serialize.toListVector2Serialize(new List<Vector2> { new Vector2(-4, 0), new Vector2(14, 0) });
             At("Terrain", 0, -6, ground);
-            At("Door", 7, 2);
         }
 
         // A plain level with a scaled block (CreateComponentSize).

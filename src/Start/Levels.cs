@@ -155,14 +155,14 @@ namespace GameStart
         {
             Basic(0, 0);
             At("RedGem0", 0, 4.5f);
-            At("RedGem1", -2.5f, 2);
-            At("RedGem2", 4.5f, 4.5f);
+            At("RedGem1", -1.77f, 3.77f);
+            At("RedGem2", 1.77f, 3.77f);
         }
 
         static void Boss()
         {
             Basic(0, 0);
-            At("RedGem0", -2.5f, 2);
+            At("RedGem0", 0, 4.5f);
             At("BossManager", 0, 0);
             Info.hasCinematic = true;
         }

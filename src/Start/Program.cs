@@ -64,7 +64,7 @@ namespace GameStart
                     output.Write(Show());
                     break;
                 case "key":
-                    Key(name);
+                    Key(name, output);
                     break;
                 case "click":
                 case "down":
@@ -75,7 +75,7 @@ namespace GameStart
                     Drag(name, 0, 0, output);
                     break;
                 case "drag":
-                    Drag(name, Number(words[2]), Number(words[3]), output);
+                    Drag(name, Number(words.Length > 2 ? words[2] : "0"), Number(words.Length > 3 ? words[3] : "0"), output);
                     break;
                 default:
                     output.WriteLine("unknown command: " + line);
@@ -86,15 +86,17 @@ namespace GameStart
 
         static float Number(string text)
         {
-            return float.Parse(text, CultureInfo.InvariantCulture);
+            float value;
+            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
         }
 
-        static void Key(string name)
+        // Down for one frame, then up.
+        static void Key(string name, TextWriter output)
         {
             KeyCode code;
             if (!Enum.TryParse(name, true, out code))
             {
-                Console.WriteLine("unknown key: " + name);
+                output.WriteLine("unknown key: " + name);
                 return;
             }
             Input.SetKey(code, true);

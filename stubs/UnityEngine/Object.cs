@@ -44,15 +44,9 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
 
-        public static bool operator ==(Object a, Object b)
-        {
-            return Same(a, b);
-        }
+        public static bool operator ==(Object a, Object b) => Same(a, b);
 
-        public static bool operator !=(Object a, Object b)
-        {
-            return !Same(a, b);
-        }
+        public static bool operator !=(Object a, Object b) => !Same(a, b);
 
         public static implicit operator bool(Object o) => !Same(o, null);
 
