@@ -127,7 +127,18 @@ namespace GameStart
             terrain.tag = "Terrain";
             terrain.AddComponent<Ferr2D_Path>().pathVerts = new List<Vector2> { new Vector2(-2, 0), new Vector2(2, 0) };
             terrain.AddComponent<Ferr2DT_PathTerrain>();
+            terrain.AddComponent<Fer2DComponenent>();
             Prefabs.Item(terrain);
+
+            // Bats flying over the graveyard along a path, one after the other.
+            GameObject bats = Make.Obj("BatPath");
+            iTweenPath flight = bats.AddComponent<iTweenPath>();
+            flight.pathName = "bats";
+            flight.nodes = new List<Vector3> { new Vector3(14, 7, 0), new Vector3(17, 9, 0), new Vector3(20, 7, 0) };
+            MoverPathSimple mover = bats.AddComponent<MoverPathSimple>();
+            mover.prefab = Make.Prefab(Prefabs.Thing<Spike>("bat", "bat", 0.3f).gameObject);
+            mover.time = 3;
+            Prefabs.Item(bats);
         }
 
         static T Prefab<T>(string name) where T : Component
@@ -209,6 +220,7 @@ namespace GameStart
             At("SpikeMoving", 0, -2);
             At("SpikePendulum", spikePivot.x, spikePivot.y);
             At("BeeNest", 12, 5);
+            At("BatPath", 14, 7);
             At("Block", 7, 4);
             At("BlockSpam", 8, 4);
             At("BlockHit", 10, 0);

@@ -23,6 +23,11 @@ namespace GameStart
             screenshot.nameSaveFile = Game.instance == null ? "level" : "level_" + Game.instance.idCurrentLevel;
 
             Interface(camera);
+            FacebookScreen facebook = Scenes.Hud(camera, "facebook_screen", 0, 0).AddComponent<FacebookScreen>();
+            facebook.nameLevel = Make.Text("facebook_level_name", facebook.gameObject, "", 0, 1);
+            facebook.timeLevel = Make.Text("facebook_level_time", facebook.gameObject, "", 0, -1);
+            facebook.myCamera = camera;
+            facebook.gameObject.SetActive(false);
             Make.Obj("level_names").AddComponent<LevelNames>();
         }
 

@@ -18,7 +18,7 @@ namespace GameStart
             EngineHost.RegisterScene(Game.ID_SCENE_CHALLENGE, Names[5], SceneShop.Challenge);
             EngineHost.RegisterScene(Game.ID_SCENE_STORY, Names[6], SceneStory.Story);
             EngineHost.RegisterScene(Game.ID_SCENE_STORY_END, Names[7], SceneStory.End);
-            EngineHost.RegisterScene(-1, "Editor", SceneEditor.Build);
+            EngineHost.RegisterScene(-1, SceneEditor.Name, SceneEditor.Build);
         }
 
         // A UI object held by the camera, z units in front of it.
