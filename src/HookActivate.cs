@@ -44,6 +44,12 @@ public class HookActivate : Hook, IActiveable
 			deactivate(null);
 		}	
 	}
+	// updateHook holds the timer; run it each frame while a timed hook is on.
+	public void Update(){
+		if (useTimer && isActivated()) {
+			updateHook(Player.instance);
+		}
+	}
 	public void activate(ITrigger triggerBy) {
 		Debug.Log ("[Hook Activate]" + name + "  Activate by:" + triggerBy);
 		GetComponent<tk2dSprite>().SetSprite(2);

@@ -114,6 +114,7 @@ public class MoverFireBall : IMover, IReset, ISaveable
             {
                 moverFireBall = gameobject.AddComponent<MoverFireBall>();
             }
+            moverFireBall.diff = diff.toVector2();
             moverFireBall.time = time;
             moverFireBall.timeFall = timeFall;
             moverFireBall.waitTime = waitTime;

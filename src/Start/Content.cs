@@ -97,6 +97,7 @@ namespace GameStart
             Character(4, "Reaper", WayToUnlock.GemTrophy, 2, true, 0.9f);
             Character(5, "Elder", WayToUnlock.Facebook, 0, false, 0.6f);
             Character(6, "Demon", WayToUnlock.RedGem, 3, true, 1f);
+            Character(7, "Spikey", WayToUnlock.RedGem, 0, true, 0.7f);
         }
 
         static void BuildAchievements()
@@ -149,17 +150,7 @@ namespace GameStart
                 });
             }
             manager.data = data;
-            string[] lines = File.ReadAllLines(CsvPath);
-            // loadCSV sets each language's value by index: the lists must be as long as the keys.
-            foreach (string line in lines)
-            {
-                data.ids.Add(line);
-            }
-            foreach (LocalizationLanguage l in data.localizations)
-            {
-                data.check(l);
-            }
-            manager.loadCSV(lines);
+            manager.loadCSV(File.ReadAllLines(CsvPath));
             return data;
         }
     }

@@ -19,6 +19,7 @@ namespace GameStart
 
             HookGear gear = Prefabs.Hook<HookGear>("HookGear", "hook_gear");
             gear.gear = Make.Sprite("gear", gear.gameObject, "gear", 0, 0, 0.1f).gameObject;
+            gear.goBothWay = true;
             Prefabs.Item(gear.gameObject);
             GameObject bridge = Make.Obj("Drawbridge");
             Make.AddSprite(bridge, "drawbridge");
@@ -40,7 +41,7 @@ namespace GameStart
             ButtonPlayer b = Prefabs.Thing<ButtonPlayer>("button_player", "button_player", 0.5f);
             b.playerCanGoThrowItem = true;
             b.transform.parent = button.transform;
-            b.activeable = Prefabs.Hook<HookActivate>("hook_activate", "hook_activate_off");
+            b.activeable = Prefabs.Hook<HookActivate>("hook_button", "hook_activate_off");
             b.activeable.transform.parent = button.transform;
             b.activeable.transform.localPosition = new Vector3(2, 2, 0);
             Prefabs.Item(button);
@@ -151,7 +152,7 @@ namespace GameStart
         public static void Forest2()
         {
             Wide();
-            At("HookGear", 9, 3, Gear(7, 0.05f));
+            At("HookGear", 9, 3, Gear(7, 0.01f));
             At("Drawbridge", 12, -2, Bridge(7, new Vector2(12, -2), new Vector2(12, 2)));
             At("LeverHook", 4, 5);
             At("ButtonHook", 15, 0);

@@ -159,9 +159,11 @@ namespace GameStart
             At("RedGem2", 1.77f, 3.77f);
         }
 
+        // No key nor door: the boss's death wins. The swing clears the plateform and reaches the eyes.
         static void Boss()
         {
-            Basic(0, 0);
+            At("Player", 0, 0);
+            At("Hook", 0, 2.4f);
             At("RedGem0", 0, 4.5f);
             At("BossManager", 0, 0);
             Info.hasCinematic = true;

@@ -258,7 +258,8 @@ namespace GameStart
             Make.AddSprite(go, "loading_background");
             LoadingScreen screen = go.AddComponent<LoadingScreen>();
             screen.textProgress = Make.Text("loading_progress", go, "", 0, 0, -0.1f);
-            screen.textTip = Make.Text("loading_tip", go, "", 0, -2, -0.1f);
+            // Held 1.8 in front of the camera: the tip sits inside the view.
+            screen.textTip = Make.Text("loading_tip", go, "", 0, -0.6f, -0.1f);
             return Make.Prefab(go);
         }
     }

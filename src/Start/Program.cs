@@ -266,7 +266,9 @@ namespace GameStart
 
         static string Clip(SmoothMoves.BoneAnimation bones)
         {
-            return bones.CurrentClipName ?? "none";
+            // The material swapped in for the first one (a character's dress), if any.
+            Material dress = bones.mSwappedMaterials.Count > 0 ? bones.mSwappedMaterials[0] : null;
+            return (bones.CurrentClipName ?? "none") + (dress != null ? " material " + dress.name : "");
         }
     }
 }

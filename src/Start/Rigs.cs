@@ -123,6 +123,8 @@ namespace GameStart
             BossManager manager = rig.AddComponent<BossManager>();
             manager.step1Info = new BossManager.Step1Info { positionCamera = new Vector2(0, 2) };
             manager.step2Info = new BossManager.Step2Info { plateform = Plateform(rig) };
+            // BossManager never hides it: a little lower, the swing passes over it.
+            manager.step2Info.plateform.transform.localPosition = new Vector3(0, -0.8f, 0);
             manager.Z_CameraPosition = -15;
             manager.miniBossAnimation = Make.Anim(Make.Sprite("mini_boss", rig, "mini_boss", 4, 0).gameObject, "mini_boss_leave", 1f);
             manager.doorAnimation = Make.Anim(Make.Sprite("boss_door", rig, "boss_door", 8, 0).gameObject, "boss_door_open", 1f);

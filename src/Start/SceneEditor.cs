@@ -1,5 +1,6 @@
 // The level editor's scene (by name, no index): a Level holding a few items, EditorManager with the
-// item prefabs, DragManager, and UI_ToolsController with its toolbox (Create), play and stop.
+// item prefabs, DragManager, and UI_ToolsController with its toolbox (Create), play and stop. The camera
+// is 5 units from the level, the depth at which EditorManager and DragManager place what they move.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,14 +12,14 @@ namespace GameStart
 
         public static void Build()
         {
-            Camera camera = Make.Camera("Main Camera", 0, 0, -10);
+            Camera camera = Make.Camera("Main Camera", 0, 0, -5);
             GameObject levelObject = Make.Obj("Level");
             Level level = levelObject.AddComponent<Level>();
             level.infoLevel = new Level.InfoLevel(0, "editor", new Rect(-12, -8, 36, 24));
             level.levelEventInfo = new Level.LevelEventInfo { reaper = Prefabs.Reaper, timeBeforeSpawningReaper = 999 };
             level.redGemCollected = new List<int>();
             Place("Hook", levelObject, -3, 2);
-            Place("Gem", levelObject, 0, 3);
+            Place("Gem", levelObject, 0, 2.5f);
 
             EditorManager editor = Make.Obj("EditorManager").AddComponent<EditorManager>();
             editor.prefabs = new List<GameObject>(Prefabs.Items.Values);
@@ -28,7 +29,7 @@ namespace GameStart
             DragManager drag = Make.Obj("DragManager").AddComponent<DragManager>();
             drag.camera = camera;
 
-            GameObject tools = Scenes.Hud(camera, "UI_Tools", 0, 0);
+            GameObject tools = Scenes.Hud(camera, "UI_Tools", 0, 0, 4);
             GameObject window = Make.Sprite("toolbox", tools, "UI_toolbox", -7, 0).gameObject;
             UI_ToolsController controller = tools.AddComponent<UI_ToolsController>();
             controller.window = window;
@@ -39,6 +40,8 @@ namespace GameStart
             camera.gameObject.AddComponent<RTTest>();
             controller.editorManager = editor;
             controller.dragManager = drag;
+            // The toolbox is 4 units in front of the camera: laid out for 10, scaled down.
+            tools.transform.localScale = new Vector3(0.4f, 0.4f, 1);
             Make.Obj("DebugHelper").AddComponent<DebugHelper>();
         }
 

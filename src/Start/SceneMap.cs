@@ -89,6 +89,7 @@ namespace GameStart
                 cloud.randomY = true;
                 cloud.randomSpeed = true;
                 cloud.rangeSpeed = new CloudRectangle.RangeFloat { min = 0.3f, max = 1f };
+                cloud.speed = 0.3f + 0.2f * i;
                 cloud.horizontal = RectCamera.SIDE_MAGNET_HORIZONTAL.NONE;
                 cloud.vertical = RectCamera.SIDE_MAGNET_VERTICAL.NONE;
             }

@@ -75,6 +75,7 @@ namespace UnityEngine
             get { return RawTime; }
             set
             {
+                _ = RawTime; // a state that has ended stays stopped (Rewind does not replay it)
                 baseTime = value;
                 startedAt = Time.time;
             }

@@ -108,6 +108,7 @@ namespace Assets.Script.LevelSaving
             PlayerPrefs.SetInt(KEY + "gems", nbGems);
             PlayerPrefs.SetInt(KEY + "redGems", nbGemsRed);
             PlayerPrefs.SetInt(KEY + "redGemsBought", nbGemsRedBought);
+            PlayerPrefs.SetInt(KEY + "redGemsSpent", nbGemsRedSpent);
             PlayerPrefs.SetInt(KEY + "medalTime", nbMedalTime);
             PlayerPrefs.SetInt(KEY + "gemTrophy", nbGemTrophy);
         }
