@@ -552,7 +552,6 @@ public class Player : IObject, Assets.Script.IReset
 			collider.isTrigger = true;
 
         this.hook = hook;
-        this.hook.activate();
 
         Vector2 diff = hook.diff(this);
 
@@ -564,6 +563,7 @@ public class Player : IObject, Assets.Script.IReset
 
 
         isClockWise = isTurningClockWise;
+        this.hook.activate(); // after the direction: a one-way hook sets it
         radius = diff.magnitude;
 
         clampStringLength();

@@ -58,11 +58,11 @@ namespace GameStart
             oneWay.clockwise = true;
             Prefabs.Item(oneWay.gameObject);
             HookShooter shooter = Prefabs.Hook<HookShooter>("HookShooter", "hook_shooter");
-            HookShooterProjectil shot = Prefabs.Thing<HookShooterProjectil>("projectile", "projectile", 0.2f);
-            shot.gameObject.AddComponent<EffectDeleteCollide>();
-            shot.gameObject.AddComponent<CFX_AutoRotate>().rotation = new Vector3(0, 0, 360);
-            shooter.projectil_prefab = shot;
-            Make.Prefab(shot.gameObject);
+            // Shot from the player's place: with a collider it would hit the player at once.
+            GameObject shot = Make.Effect("projectile", 1.5f);
+            Make.AddSprite(shot, "projectile");
+            shot.AddComponent<CFX_AutoRotate>().rotation = new Vector3(0, 0, 360);
+            shooter.projectil_prefab = shot.AddComponent<HookShooterProjectil>();
             Prefabs.Item(shooter.gameObject);
 
             Bumper bumper = Prefabs.Thing<Bumper>("Bumper", "bumper", 0.5f);
@@ -190,13 +190,13 @@ namespace GameStart
             return c;
         }
 
-        // A bumper, the movers (path, circle, pendulum, follow) and a fireball.
+        // A bumper under the player's first fall, the movers (path, circle, pendulum, follow) and a fireball.
         public static void Desert1()
         {
             Wide();
             var bump = (Bumper.CreateComponentBumper)Prefab<Bumper>("Bumper").getCreator();
             bump.force = 10;
-            At("Bumper", 2, -3, bump).az = -30;
+            At("Bumper", 0, -3.5f, bump).az = -30;
             var path = (MoverPath.CreateMoverPathComponent)Prefab<MoverPath>("HookPath").getCreator();
             path.path = Vector2Serialize.toListVector2Serialize(new List<Vector2> { new Vector2(8, 3), new Vector2(11, 3) });
             path.speed = 1.5f;
@@ -212,7 +212,8 @@ namespace GameStart
             At("Gem", 20, 3);
         }
 
-        // Moving and pendulum spikes, the bee nest, the blocks, a combo gem and terrain.
+        // Moving and pendulum spikes, the blocks, a combo gem and terrain; the third hook swings by the
+        // bee nest, the pendulum spike and the BlockHit.
         public static void Graveyard1()
         {
             Wide();
@@ -225,6 +226,7 @@ namespace GameStart
             At("Block", 7, 4);
             At("BlockSpam", 8, 4);
             At("BlockHit", 10, 0);
+            At("Hook", 10, 2.5f);
             var ground = new CreateComponentTerrain(Prefabs.Items["Terrain"]);
             ground.pathVertex = Vector2Serialize.toListVector2Serialize(new List<Vector2> { new Vector2(-4, 0), new Vector2(14, 0) });
             At("Terrain", 0, -6, ground);

@@ -159,11 +159,13 @@ namespace GameStart
             At("RedGem2", 1.77f, 3.77f);
         }
 
-        // No key nor door: the boss's death wins. The swing clears the plateform and reaches the eyes.
+        // No key nor door: the boss's death wins. The upper swing clears the plateform and reaches the
+        // eyes; on the lower one the arms cannot reach the player.
         static void Boss()
         {
             At("Player", 0, 0);
             At("Hook", 0, 2.4f);
+            At("Hook", 0, -4.5f);
             At("RedGem0", 0, 4.5f);
             At("BossManager", 0, 0);
             Info.hasCinematic = true;

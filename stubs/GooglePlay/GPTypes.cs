@@ -48,21 +48,18 @@ public class GPLeaderBoard
     public const string LocalPlayer = "local_player";
 
     public string id;
-    public string name;
-    public bool lowerIsBetter = true;   // the game's boards hold times in milliseconds
     private readonly Dictionary<string, long> best = new Dictionary<string, long>();
 
-    public GPLeaderBoard(string id, string name)
+    public GPLeaderBoard(string id)
     {
         this.id = id;
-        this.name = name;
     }
 
-    // Keeps the player's score if it beats the one kept; a test may submit other players' scores.
+    // Keeps the player's score if it is lower (the game's boards hold times in milliseconds).
     public void Submit(string playerId, long score)
     {
         long kept;
-        if (!best.TryGetValue(playerId, out kept) || (lowerIsBetter ? score < kept : score > kept))
+        if (!best.TryGetValue(playerId, out kept) || score < kept)
         {
             best[playerId] = score;
         }
@@ -79,7 +76,7 @@ public class GPLeaderBoard
         int better = 0;
         foreach (long other in best.Values)
         {
-            if (lowerIsBetter ? other < mine : other > mine)
+            if (other < mine)
             {
                 better++;
             }

@@ -20,18 +20,11 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         get { return GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED; }
     }
 
-    // Host: a board as the game's services console declares it (scores are submitted by name, read by id).
-    public GPLeaderBoard AddLeaderBoard(string id, string name)
-    {
-        GPLeaderBoard board = new GPLeaderBoard(id, name);
-        boards.Add(board);
-        return board;
-    }
-
+    // The game submits by a board's name and reads by its id; its content gives both the same value,
+    // so a board made by the first score is found by either. Null while no score was submitted.
     public GPLeaderBoard GetLeaderBoard(string leaderboardId)
     {
-        GPLeaderBoard board = boards.Find(b => b.id == leaderboardId);
-        return board ?? boards.Find(b => b.name == leaderboardId);
+        return boards.Find(b => b.id == leaderboardId);
     }
 
     public void reportAchievementById(string achievementId)
@@ -50,8 +43,12 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         bool ok = Connected;
         if (ok)
         {
-            GPLeaderBoard board = boards.Find(b => b.name == leaderboardName || b.id == leaderboardName)
-                ?? AddLeaderBoard(leaderboardName, leaderboardName);
+            GPLeaderBoard board = GetLeaderBoard(leaderboardName);
+            if (board == null)
+            {
+                board = new GPLeaderBoard(leaderboardName);
+                boards.Add(board);
+            }
             board.Submit(GPLeaderBoard.LocalPlayer, score);
         }
         Debug.Log("[GooglePlayManager] submitScore " + leaderboardName + " " + score + (ok ? "" : " (not connected)"));

@@ -36,9 +36,13 @@ namespace Assets.Script.Tutorial {
 
 		/// <summary>
 		/// Because it is static, the flag is shared by all instances and outlives scene loads, so
-		/// Start clears it.
+		/// Start clears it, and OnDestroy too: Level.restart reads it in every tutorial level.
 		/// </summary>
 		public static bool storyDone = false;
+
+		public void OnDestroy(){
+			storyDone = false;
+		}
 
 		public void Start(){
 			storyDone = false;
