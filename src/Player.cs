@@ -293,6 +293,7 @@ public class Player : IObject, Assets.Script.IReset
             return;
 
         Level level = Level.getInstance();
+        handlePC();
 
         Vector2 tempPos = getPosition();
 

@@ -33,11 +33,20 @@ public class Job06to08PlayTests : World
     static void Win() => Do("click button_ready", "wait 0.3", "click button_jump", "wait 3");
 
     [Fact]
+    public void TheSpaceKeyHooksAndLetsGoAsTheJumpButtonDoes()
+    {
+        Play("wait 1", "click button_ready", "wait 0.3", "key space", "wait 0.2");
+        Assert.Same(Obj("Hook").GetComponent<Hook>(), P.hook);
+        Do("key space", "wait 0.1");
+        Assert.Null(P.hook);
+    }
+
+    [Fact]
     public void Job06_LoadingReadyHookSwingLetGoGemsAndTheReaper()
     {
         Play();
         Assert.EndsWith("%", Text("loading_progress"));
-        Assert.StartsWith("Tip", Text("loading_tip"));
+        Assert.Matches("loading_tip .* text \"Tip", Program.Show());
         Do("wait 1");
         Assert.Null(Obj("loading_screen(Clone)"));
         Assert.Equal(Camera.main.transform, Obj("background_Forest(Clone)").transform.parent);
