@@ -178,6 +178,19 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
+    public void TheOutOfRangeMarkGoesWhenThePlayerTouchesIt()
+    {
+        PlayLevel(4);
+        Do("click button_ready", "tap Hook_2");
+        GameObject mark = Obj("effect_hook_outofrange(Clone)");
+        Do("wait 0.1");
+        Assert.False(mark == null);
+        mark.transform.position = Player.instance.transform.position;
+        Do("wait 0.1");
+        Assert.True(mark == null);
+    }
+
+    [Fact]
     public void LoadCsvStripsQuotesAndSizesEveryLanguageAndTheLanguageIsTheSystemsElseEnglish()
     {
         LocalizationManager manager = new GameObject("Localization").AddComponent<LocalizationManager>();

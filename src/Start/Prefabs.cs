@@ -59,6 +59,8 @@ namespace GameStart
             outOfRange = Make.Effect("effect_hook_outofrange", 0.5f);
             Make.AddSprite(outOfRange, "hook_outofrange");
             Make.Audio(outOfRange);
+            Make.Ball(outOfRange, 0.3f, true);
+            outOfRange.AddComponent<EffectDeleteCollide>();
             hookSuccess = Make.Clip("hook_success", 0.3f);
             hookRelease = Make.Clip("hook_release", 0.3f);
             hookOut = Make.Clip("hook_out_of_range", 0.3f);

@@ -35,12 +35,6 @@ namespace SmoothMoves
             set { mode = value; }
         }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
         public int frame
         {
             get { return (int)(time * fps); }

@@ -80,12 +80,6 @@ namespace UnityEngine
                 startedAt = Time.time;
             }
         }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -148,8 +142,6 @@ namespace UnityEngine
 
         public bool isPlaying => states.Exists(s => s.enabled);
 
-        public bool IsPlaying(string name) => this[name] != null && this[name].enabled;
-
         public bool Play() => defaultClip != null && Play(defaultClip.name);
 
         // Plays the state from its start, unless it is playing already; the other states stop.
@@ -165,12 +157,6 @@ namespace UnityEngine
             state.time = from;
             state.enabled = true;
             return true;
-        }
-
-        // Without blending, a cross-fade is a switch to the state.
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
-        {
-            Play(animation, mode);
         }
 
         // Every state stops and rewinds.
@@ -193,11 +179,8 @@ namespace UnityEngine
         Dictionary<string, object> values = new Dictionary<string, object>();
         Animator valuesOwner;
 
-        public float speed = 1f;
-
-        // Every trigger set, in order, and the state last given to Play (for the host to see).
+        // Every trigger set, in order (for the host to see).
         internal List<string> triggers = new List<string>();
-        internal string playedState;
 
         // What was set by name (a copy made by Instantiate gets its own).
         internal Dictionary<string, object> parameters
@@ -218,17 +201,6 @@ namespace UnityEngine
         {
             parameters[name] = true;
             triggers.Add(name);
-        }
-
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            playedState = stateName;
         }
     }
 }

@@ -21,44 +21,14 @@ namespace UnityEngine
         }
     }
 
-    // Colors and textures by property name; color is "_Color" (white at first), mainTexture "_MainTex".
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties = new Dictionary<string, object> { { "_Color", Color.white } };
-
         public Shader shader;
 
         public Material(Shader shader)
         {
             this.shader = shader;
         }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            properties = new Dictionary<string, object>(source.properties);
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
-
-        public Color GetColor(string propertyName) => properties.TryGetValue(propertyName, out object v) && v is Color c ? c : default(Color);
-
-        public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
-
-        public Texture GetTexture(string propertyName) => properties.TryGetValue(propertyName, out object v) ? v as Texture : null;
     }
 
     public class Texture : Object
@@ -70,10 +40,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
-        {
-        }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {

@@ -57,16 +57,6 @@ namespace UnityEngine
             Stop();
         }
 
-        public float time
-        {
-            get { return !playing || Length <= 0f ? 0f : loop ? Elapsed % Length : Mathf.Min(Elapsed, Length); }
-            set
-            {
-                pausedAt = value;
-                startedAt = Now - value / Pitch;
-            }
-        }
-
         // Starts the clip, or goes on after Pause.
         public void Play()
         {
@@ -85,15 +75,6 @@ namespace UnityEngine
             {
                 lastOneShot = clip;
                 oneShotEndsAt = Mathf.Max(oneShotEndsAt, Now + clip.length / Pitch);
-            }
-        }
-
-        public void Pause()
-        {
-            if (playing && !paused)
-            {
-                pausedAt = Elapsed;
-                paused = true;
             }
         }
 

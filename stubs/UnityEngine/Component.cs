@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Component and Behaviour (Unity engine): gameObject, transform, tag, name,
-// GetComponent(s)(InChildren), the Unity 4 shortcuts (audio, animation, renderer, collider, rigidbody,
-// particleSystem), and Behaviour.enabled with its OnEnable and OnDisable.
-using System;
+// GetComponent, GetComponentsInChildren, the Unity 4 shortcuts (audio, animation, renderer, collider,
+// rigidbody, particleSystem), and Behaviour.enabled with its OnEnable and OnDisable.
 
 namespace UnityEngine
 {
@@ -34,11 +33,7 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

@@ -29,7 +29,7 @@ namespace UnityEngine
         public static event Action BeforeFrame, AfterFixedUpdate, OnReset;
 
         // The world to nothing: objects (destroyed without messages), scenes, time, input, physics,
-        // the Resources registry, the PlayerPrefs cache (read again from its file).
+        // the Resources registry, the PlayerPrefs cache (read again from its file), Random's seed.
         public static void Reset()
         {
             foreach (GameObject go in objects)
@@ -55,6 +55,7 @@ namespace UnityEngine
             Physics.Reset();
             Resources.Clear();
             PlayerPrefs.Reload();
+            Random.Reseed();
             OnReset?.Invoke();
         }
 

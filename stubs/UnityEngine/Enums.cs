@@ -34,12 +34,12 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7
+        RGB24 = 3
     }
 
     public enum WrapMode
     {
-        Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8
+        Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8
     }
 
     public enum QueueMode
@@ -49,11 +49,11 @@ namespace UnityEngine
 
     public enum PlayMode
     {
-        StopSameLayer = 0, StopAll = 4
+        StopSameLayer = 0
     }
 
     public enum ForceMode
     {
-        Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5
+        Force = 0, Impulse = 1, Acceleration = 5
     }
 }

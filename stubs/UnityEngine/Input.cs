@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input (Unity engine): keys, mouse and touches that the host sets with
 // SetKey, SetMouse and SetTouches. What the host sets shows from the next frame on (BeginFrame latches
-// it at the start of each frame); GetKeyDown/Up and GetMouseButtonDown/Up are true for that one frame.
+// it at the start of each frame); GetKeyDown/Up and GetMouseButtonDown are true for that one frame.
 // Touch phases come from consecutive frames: a new finger Began, a kept one Moved or Stationary, a
 // finger no longer given Ended for one frame; a touch given as Ended or Canceled is taken as given.
 using System;
@@ -89,17 +89,11 @@ namespace UnityEngine
             pendingTouches = Array.FindAll(pendingTouches, t => !Over(t));
         }
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
-
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
 
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
 
-        public static bool GetKey(string name) => GetKey(ToKeyCode(name));
-
         public static bool GetKeyDown(string name) => GetKeyDown(ToKeyCode(name));
-
-        public static bool GetKeyUp(string name) => GetKeyUp(ToKeyCode(name));
 
         // Unity's key names: "a", "1", "space", "left shift", "up", "enter", ...
         static KeyCode ToKeyCode(string name)
@@ -118,13 +112,9 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && pressed && !lastPressed;
 
-        public static bool GetMouseButtonUp(int button) => button == 0 && !pressed && lastPressed;
-
         public static Vector3 mousePosition => mouse;
 
         public static int touchCount => current.Length;
-
-        public static Touch[] touches => (Touch[])current.Clone();
 
         public static Touch GetTouch(int index) => current[index];
     }

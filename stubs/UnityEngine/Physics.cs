@@ -5,7 +5,6 @@
 // another, both sides get OnTriggerEnter(Collider) if either is a trigger, else OnCollisionEnter(Collision)
 // (which needs a Rigidbody that is not kinematic, as in Unity), and the matching Exit when they part.
 // Raycast hits the nearest enabled collider the ray crosses (x and y inside, nearest along the ray).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,8 +15,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
     }
 
     // What a side of a collision hears of the other side.
@@ -29,9 +26,7 @@ namespace UnityEngine
         }
 
         public Collider collider { get; private set; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public class Rigidbody : Component
@@ -58,8 +53,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-
-        public void Sleep() { sleeping = true; }
 
         public void WakeUp() { sleeping = false; }
 

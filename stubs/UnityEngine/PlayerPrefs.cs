@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.PlayerPrefs (Unity engine): int, float and string values by key, kept in a
-// text file (env PLAYERPREFS_FILE, else playerprefs.txt in the working folder), one line per key
-// ("type TAB key TAB value", backslash escapes), read when first used and again after a world reset,
-// written on every change.
+// Stand-in for UnityEngine.PlayerPrefs (Unity engine): int and string values by key (a float read
+// from the file is kept), in a text file (env PLAYERPREFS_FILE, else playerprefs.txt in the working
+// folder), one line per key ("type TAB key TAB value", backslash escapes), read when first used and
+// again after a world reset, written on every change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -72,26 +72,14 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
 
-        public static void SetFloat(string key, float value) { Set(key, value); }
-
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         // A key set with another type gives the default, as in Unity.
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
-        }
 
         public static void DeleteAll()
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Quaternion (Unity engine): rotations with identity, Euler (Unity's
 // z, then x, then y order), AngleAxis, eulerAngles in 0..360, composition, rotating a vector,
-// Inverse, Dot, Angle, Lerp and Slerp.
+// Inverse and Dot.
 using System;
 using System.Globalization;
 
@@ -94,46 +94,6 @@ namespace UnityEngine
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return (float)(2.0 * Math.Acos(d) * 180.0 / Math.PI);
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float s = Dot(a, b) < 0f ? -1f : 1f;
-            return Normalized(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
-                a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            double d = Dot(a, b);
-            float s = 1f;
-            if (d < 0.0)
-            {
-                d = -d;
-                s = -1f;
-            }
-            if (d > 0.9995)
-            {
-                return Lerp(a, b, t);
-            }
-            double theta = Math.Acos(d);
-            float wa = (float)(Math.Sin((1.0 - t) * theta) / Math.Sin(theta));
-            float wb = s * (float)(Math.Sin(t * theta) / Math.Sin(theta));
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-        }
-
-        private static Quaternion Normalized(Quaternion q)
-        {
-            float m = (float)Math.Sqrt(Dot(q, q));
-            return m > 0f ? new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m) : identity;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

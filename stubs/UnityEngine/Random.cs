@@ -1,18 +1,17 @@
 // Stand-in for UnityEngine.Random (Unity engine): one seeded generator for value, Range (int with
-// exclusive max, float with inclusive max), the old RandomRange, insideUnitCircle and seed.
+// exclusive max, float with inclusive max), the old RandomRange and insideUnitCircle. A reset of the
+// world seeds it again with the same seed, so a world runs the same each time.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static int s_seed = Environment.TickCount;
-        private static System.Random s_rng = new System.Random(s_seed);
+        private static System.Random s_rng = new System.Random(Environment.TickCount);
 
-        public static int seed
+        internal static void Reseed()
         {
-            get { return s_seed; }
-            set { s_seed = value; s_rng = new System.Random(value); }
+            s_rng = new System.Random(0);
         }
 
         // A float in [0, 1], both ends included.
@@ -33,12 +32,6 @@ namespace UnityEngine
 
         [Obsolete("Use Random.Range instead")]
         public static float RandomRange(float min, float max)
-        {
-            return Range(min, max);
-        }
-
-        [Obsolete("Use Random.Range instead")]
-        public static int RandomRange(int min, int max)
         {
             return Range(min, max);
         }

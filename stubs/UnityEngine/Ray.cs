@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Ray (Unity engine): an origin and a normalized direction, GetPoint.
+// Stand-in for UnityEngine.Ray (Unity engine): an origin and a normalized direction.
 using System;
 
 namespace UnityEngine
@@ -17,11 +17,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
-        }
 
         public override string ToString()
         {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rect (Unity engine): x, y, width, height with the xMin/xMax/yMin/yMax
-// edges (setting an edge keeps the opposite one), center, position, size, Contains and Overlaps.
+// edges (setting an edge keeps the opposite one) and center.
 using System;
 using System.Globalization;
 
@@ -19,11 +19,6 @@ namespace UnityEngine
             m_y = top;
             m_width = width;
             m_height = height;
-        }
-
-        public static Rect MinMaxRect(float left, float top, float right, float bottom)
-        {
-            return new Rect(left, top, right - left, bottom - top);
         }
 
         public float x { get { return m_x; } set { m_x = value; } }
@@ -46,37 +41,10 @@ namespace UnityEngine
         public float xMax { get { return m_x + m_width; } set { m_width = value - m_x; } }
         public float yMax { get { return m_y + m_height; } set { m_height = value - m_y; } }
 
-        public Vector2 position
-        {
-            get { return new Vector2(m_x, m_y); }
-            set { m_x = value.x; m_y = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(m_width, m_height); }
-            set { m_width = value.x; m_height = value.y; }
-        }
-
         public Vector2 center
         {
             get { return new Vector2(m_x + m_width / 2f, m_y + m_height / 2f); }
             set { m_x = value.x - m_width / 2f; m_y = value.y - m_height / 2f; }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect a, Rect b)

@@ -7,41 +7,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] shared = new Material[0];
-        bool instanced;
-
         public bool enabled = true;
-        public int sortingOrder;
-
-        public Material sharedMaterial
-        {
-            get { return shared.Length > 0 ? shared[0] : null; }
-            set { shared = new[] { value }; instanced = false; }
-        }
-
-        // As in Unity, the first use makes this renderer its own copies of the shared materials.
-        public Material[] materials
-        {
-            get
-            {
-                if (!instanced)
-                {
-                    shared = System.Array.ConvertAll(shared, m => m == null ? null : new Material(m));
-                    instanced = true;
-                }
-                return (Material[])shared.Clone();
-            }
-            set { shared = (Material[])value.Clone(); instanced = true; }
-        }
-
-        public Material material
-        {
-            get { return materials.Length > 0 ? shared[0] : null; }
-            set { shared = new[] { value }; instanced = true; }
-        }
-
-        // A unit square around the object, scaled by it.
-        public Bounds bounds => new Bounds(transform.position, Physics.LossyScale(transform));
     }
 
     public class MeshRenderer : Renderer
@@ -52,10 +18,6 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[2];
         LineRenderer pointsOwner;
-        internal float startWidth = 1f, endWidth = 1f;
-        internal Color startColor = Color.white, endColor = Color.white;
-
-        public bool useWorldSpace = true;
 
         // The vertices (a copy made by Instantiate gets its own).
         internal Vector3[] positions
@@ -71,13 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetVertexCount(int count)
-        {
-            Vector3[] resized = positions;
-            System.Array.Resize(ref resized, count);
-            points = resized;
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= positions.Length)
@@ -86,18 +41,6 @@ namespace UnityEngine
                 return;
             }
             positions[index] = position;
-        }
-
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
-
-        public void SetColors(Color start, Color end)
-        {
-            startColor = start;
-            endColor = end;
         }
     }
 
@@ -170,15 +113,6 @@ namespace UnityEngine
                     p.emitEndsAt = p.startedAt + p.duration;
                 }
                 p.playing = false;
-            }
-        }
-
-        // Removes the particles alive now; a playing system goes on emitting.
-        public void Clear(bool withChildren = true)
-        {
-            foreach (ParticleSystem p in Systems(withChildren))
-            {
-                p.emitted = p.isPlaying;
             }
         }
 

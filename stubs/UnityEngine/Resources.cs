@@ -30,10 +30,5 @@ namespace UnityEngine
             Object asset = Load(path);
             return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
     }
 }

@@ -12,8 +12,6 @@ public class tk2dUIItem : MonoBehaviour
 
     [NonSerialized] private bool pressed;
 
-    public bool IsPressed { get { return pressed; } }
-
     private bool Usable { get { return this != null && enabled && gameObject.activeInHierarchy; } }
 
     /// <summary>Host: a press on the item (OnDown). Nothing when the item is disabled or inactive.</summary>
