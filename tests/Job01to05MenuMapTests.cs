@@ -134,7 +134,7 @@ public class Job01to05MenuMapTests : World
         Do("click level_1", "wait 1");
         Assert.Contains("\"You need 1", Program.Show());
 
-        Do("click button_close", "wait 1");
+        Do("click map_background", "wait 1");
         Assert.DoesNotContain("panel_bottom", Program.Show());
         Do("click level_1", "wait 1");
         screen = Program.Show();

@@ -122,9 +122,11 @@ public class Job13to15ShopChallengeTests : World
         Assert.Equal("Challenge", Application.loadedLevelName);
         Assert.Equal(("" + best.player_time, "1"), (Text("text_your_time"), Text("text_position")));
 
-        Do("click button_leaderboard", "click button_google_connect", "click button_google");
+        GameData.Instance.saveLevelWin(3, 999f, 0, new List<int>());
+        Do("click button_leaderboard", "click button_achievements", "click button_google_connect", "click button_google");
+        Assert.Equal("ach_tutorial_done", Services.reportedAchievements.Last());
         Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.state);
-        Assert.Equal(new[] { "leaderboard leaderboard_challenge_1", "leaderboards" }, Services.shownUI);
+        Assert.Equal(new[] { "leaderboard leaderboard_challenge_1", "achievements", "leaderboards" }, Services.shownUI);
         Assert.Equal("Not connected", Text("text_google_info"));
 
         // Disconnected, a slower time is neither kept nor sent.
@@ -189,7 +191,6 @@ public class Job13to15ShopChallengeTests : World
         Program.Boot("Shop");
         Do("wait 1", "click button_buy_game");
         Assert.False(ShopManager.PlayerHasPaidTheGame());
-        Assert.Empty(BillingManager.paid);
         Assert.Equal(new[] { null, "CS_paid_lock_gem", "CS_trial_lock", "CS_trial_lock_gem" },
             new[] { Lock("heart"), Lock("demon"), Lock("spikey"), Lock("reaper") });
         string[] reasons = new[] { "ranger", "elder", "spikey", "demon" }.Select(c => { Do("click icon_" + c); return Text("text_lock_reason"); }).ToArray();

@@ -1,6 +1,6 @@
 // The map scene: the scrolled map with one button per level of the main path, the bottom panel with
-// Go and Close, the info bar, the toolbar with its options, the mask, the map intro, remove-ads and
-// the shop notification.
+// Go and Close (a click on the map closes it too), the info bar, the toolbar with its options, the mask,
+// the map intro, remove-ads and the shop notification.
 using System.Collections.Generic;
 using Assets.Script.LevelSaving;
 using UnityEngine;
@@ -56,6 +56,10 @@ namespace GameStart
             controller.effectLevelSelectedPrefab = Prefabs.LevelSelected;
             controller.timeBottomToShow = 0.5f;
             controller.layer = Mask(camera);
+            tk2dUIItem background = Make.Obj("map_background", map, 0, 0, 1).AddComponent<tk2dUIItem>();
+            Make.Box(background.gameObject, Bounds.width, Bounds.height, false);
+            background.sendMessageTarget = controller.gameObject;
+            background.SendMessageOnClickMethodName = "mapClicked";
             Panel(camera, controller);
 
             InfoBar(camera);

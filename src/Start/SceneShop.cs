@@ -120,6 +120,9 @@ namespace GameStart
             ui.textDebug = Prefabs.Local(Make.Text("text_google_info", null, "", 6, 4.5f), "connection_nok").gameObject;
             ui.google = Make.Obj("MenuGooglePlay").AddComponent<MenuGooglePlay>();
             Make.Button("button_google_connect", null, "UI_button_google_play", -8, 4.5f, 1, 1).gameObject.AddComponent<ButtonGooglePlayTest>();
+            tk2dUIItem achievements = Scenes.Labelled("button_achievements", null, "UI_button_achievement", "challenge_achievement", -4, -3);
+            achievements.sendMessageTarget = ui.gameObject;
+            achievements.SendMessageOnClickMethodName = "onClickAchievements";
         }
     }
 }

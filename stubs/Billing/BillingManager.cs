@@ -1,27 +1,20 @@
-// Stand-in for BillingManager (in-app billing): purchases are recorded and answered unpaid, so the game
-// is never bought. Only a test may set TestPaid; then a purchase is recorded as paid (the game has no
-// listener for a purchase answer, so nothing else follows).
+// Stand-in for BillingManager (in-app billing): a purchase request is recorded and logged, and answered
+// unpaid, so the game is never bought here.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class BillingManager
 {
-    public static bool TestPaid;
     public static readonly List<string> requested = new List<string>();
-    public static readonly List<string> paid = new List<string>();
 
     static BillingManager()
     {
-        EngineHost.OnReset += () => { TestPaid = false; requested.Clear(); paid.Clear(); };
+        EngineHost.OnReset += () => requested.Clear();
     }
 
     public static void purchase(string productId)
     {
         requested.Add(productId);
-        if (TestPaid)
-        {
-            paid.Add(productId);
-        }
-        Debug.Log("[BillingManager] purchase " + productId + (TestPaid ? ": paid (test)" : ": not paid"));
+        Debug.Log("[BillingManager] purchase " + productId + ": not paid");
     }
 }

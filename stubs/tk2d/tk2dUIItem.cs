@@ -1,5 +1,7 @@
 // Stand-in for tk2dUIItem and tk2dUIManager (2D Toolkit UI): a pressable item with its events, pressed
-// and released by the host (SimulateDown/SimulateRelease/SimulateClick); the manager holds the UI camera.
+// and released by the host (SimulateDown/SimulateRelease/SimulateClick); on a click, after the events, the
+// method named SendMessageOnClickMethodName is called on sendMessageTarget's components (with the item where
+// it takes one). The manager holds the UI camera.
 using System;
 using UnityEngine;
 
@@ -9,6 +11,8 @@ public class tk2dUIItem : MonoBehaviour
     [field: NonSerialized] public event Action OnRelease;
     [field: NonSerialized] public event Action OnClick;
     [field: NonSerialized] public event Action<tk2dUIItem> OnClickUIItem;
+    public GameObject sendMessageTarget;
+    public string SendMessageOnClickMethodName = "";
 
     [NonSerialized] private bool pressed;
 
@@ -36,6 +40,10 @@ public class tk2dUIItem : MonoBehaviour
         if (OnRelease != null) OnRelease();
         if (OnClick != null) OnClick();
         if (OnClickUIItem != null) OnClickUIItem(this);
+        if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
+        {
+            Messages.Send(sendMessageTarget, SendMessageOnClickMethodName, this);
+        }
     }
 
     /// <summary>Host: down then release.</summary>
