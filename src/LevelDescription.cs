@@ -63,6 +63,7 @@ public class LevelDescription
 
             StoredInformationTyped<LevelDataPlayer> data = new StoredInformationTyped<LevelDataPlayer>();
             dataPlayer = data.getData(getKey(), new LevelDataPlayer(), true);
+            dataPlayer.levelInfo = this;
             return dataPlayer;
 
         }
@@ -181,7 +182,7 @@ public class LevelDescription
         public float player_time = 999999;
         public int player_score;
         public int player_gems;
-        protected LevelDescription levelInfo;
+        [System.NonSerialized] internal LevelDescription levelInfo;
         public List<int> player_redGemsCollected = new List<int>();
 
 
@@ -222,7 +223,7 @@ public class LevelDescription
             else
             {
                 notify = notify || setNewTime(time, false);
-                notify = notify || setNewGem(gems, false);
+                notify = setNewGem(gems, false) || notify;
                 foreach (int a in redGemsCollected)
                 {
                     notify = true;
@@ -370,7 +371,7 @@ public class LevelDescription
     internal string getDebugPlayerData()
     {
         return ID + "  finish:" + isFinish() + " / Locked:"
-            + isLocked() + "  gems:" + getDataPlayer().player_gems + "   redGem:" + getDataPlayer().player_redGemsCollected+"   playerTime:"+getDataPlayer().player_time;
+            + isLocked() + "  gems:" + getDataPlayer().player_gems + "   redGem:" + getDataPlayer().player_redGemsCollected.Count+"   playerTime:"+getDataPlayer().player_time;
     }
 
     internal void initLoad()
@@ -378,6 +379,7 @@ public class LevelDescription
        
             StoredInformationTyped<LevelDataPlayer> data = new StoredInformationTyped<LevelDataPlayer>();
          dataPlayer=  data.getData(getKey(), new LevelDataPlayer(), true);
+         dataPlayer.levelInfo = this;
       
     }
 
@@ -385,6 +387,7 @@ public class LevelDescription
     {
         Debug.Log("setDataPlayer  :" + (this.dataPlayer == null));
         this.dataPlayer = dataPlayer;
+        dataPlayer.levelInfo = this;
         saveDataPlayer();
     }
 

@@ -45,6 +45,7 @@ public class Level_InfoData
 
             StoredInformationTyped<LevelDataPlayer> data = new StoredInformationTyped<LevelDataPlayer>();
             dataPlayer = data.getData(getKey(), new LevelDataPlayer(), true);
+            dataPlayer.levelInfo = this;
             return dataPlayer;
           
         }
@@ -58,6 +59,7 @@ public class Level_InfoData
     internal void initDefault()
     {
         dataPlayer = new LevelDataPlayer();
+        dataPlayer.levelInfo = this;
     }
 
     internal bool playerHasMedalTime()
@@ -147,7 +149,7 @@ public class Level_InfoData
         public float player_time = 999999;
         public int player_score;
         public int player_gems;
-        protected Level_InfoData levelInfo;
+        [NonSerialized] internal Level_InfoData levelInfo;
         public bool player_redGemsCollected;
 
 
@@ -186,8 +188,8 @@ public class Level_InfoData
             else
             {
                 notify = notify || setNewTime(time, false);
-                notify = notify || setNewGem(gems, false);
-                notify = notify || setNewRedGemCollect(redGemsCollected, false);
+                notify = setNewGem(gems, false) || notify;
+                notify = setNewRedGemCollect(redGemsCollected, false) || notify;
             }
             if (notify)
             {
@@ -333,12 +335,14 @@ public class Level_InfoData
         {
             StoredInformationTyped<LevelDataPlayer> data = new StoredInformationTyped<LevelDataPlayer>();
             dataPlayer=  data.getData(getKey(), new LevelDataPlayer(), true);
+            dataPlayer.levelInfo = this;
         }
     }
 
     internal void setDataPlayer(LevelDataPlayer dataPlayer)
     {
         this.dataPlayer = dataPlayer;
+        dataPlayer.levelInfo = this;
         saveDataPlayer();
     }
 

@@ -43,7 +43,7 @@ public class LocalizationManager : MonoBehaviour
 			return;
 		instance = this;
 		data.init();
-		LocalizationLanguage currentLangue = data.langues.Find(item => item.langue.Equals(Application.systemLanguage)).data;
+		LocalizationLanguage currentLangue = (data.langues.Find(item => item.langue.Equals(Application.systemLanguage)) ?? data.langues[0]).data;
 		if(debug)
 		{
 			currentLangue = data.langues[0].data;
@@ -95,6 +95,7 @@ public class LocalizationManager : MonoBehaviour
 		}
 		for (int i = 0; i < lines.Length; i++) {
 			String currentText = lines[i];
+			if(currentText.EndsWith(CSV_SEPARATOR)) currentText = currentText.Remove(currentText.Length-CSV_SEPARATOR.Length); // createCSV ends each line with one
 			string[] delimeters = {"\""+CSV_SEPARATOR+"\""};
 			String[] splitData = currentText.Split(delimeters, StringSplitOptions.None);
 			

@@ -203,6 +203,8 @@ public class Job17to22ToolsTests : World
         Assert.Equal(new[] { "Hello, you", "Only", "" }, manager.data.localizations[0].Ids);
         Assert.Equal(new[] { "Salut, toi", "", "" }, manager.data.localizations[1].Ids);
         Assert.Equal("Salut, toi", manager.getValue(1, "hello"));
+        manager.loadCSV(manager.createCSV().Split('\n', StringSplitOptions.RemoveEmptyEntries));
+        Assert.Equal(new[] { "Salut, toi", "", "" }, manager.data.localizations[1].Ids);
 
         foreach (var (env, debug, language) in new[] { ("fr_FR.UTF-8", false, 1), ("de_DE.UTF-8", false, 0), ("C", false, 0), ("fr_FR.UTF-8", true, 0) })
         {
@@ -216,6 +218,15 @@ public class Job17to22ToolsTests : World
             });
             Assert.Equal((language, language == 1 ? "Jouer" : "Start"), (manager.currentLanguage, LocalizationManager.Get(R.Start)));
         }
+        // A system language the list lacks takes the list's first.
+        EngineHost.Reset();
+        Environment.SetEnvironmentVariable("LANG", "it_IT.UTF-8");
+        EngineHost.Build(() =>
+        {
+            manager = new GameObject("Localization").AddComponent<LocalizationManager>();
+            Content.Localization(manager).langues.RemoveAll(l => l.langue != SystemLanguage.French);
+        });
+        Assert.Equal((1, "Jouer"), (manager.currentLanguage, LocalizationManager.Get(R.Start)));
     }
 
     [Fact]

@@ -23,4 +23,18 @@ public class LevelDescriptionTests : World
         Assert.Equal(4, back.player_gems);
         Assert.Equal(new List<int> { 1 }, back.player_redGemsCollected);
     }
+
+    [Fact]
+    public void AReplayWithABetterTimeAndMoreGemsKeepsBothTellsTheLevelAndSaves()
+    {
+        var level = new LevelDescription(7);
+        int changed = 0;
+        level.OnChanged += l => changed++;
+        LevelDescription.LevelDataPlayer data = level.getDataPlayer();
+        data.setScoreLevelFinish(20, 2, new List<int>());
+        data.setScoreLevelFinish(10, 5, new List<int>());
+        Assert.Equal((2, 10f, 5), (changed, data.player_time, data.player_gems));
+        level.saveDataPlayer();
+        Assert.Equal(5, new LevelDescription(7).getDataPlayer().player_gems);
+    }
 }

@@ -150,7 +150,7 @@ namespace Assets.Script.LevelSaving
 				// Try to add stats when level is finished
 				Assets.Script.Utils.Stats.sendStats(""+datalevel.ID+","+id+","+datalevel.world+","+datalevel.name
 				                                    +",,"+Assets.Script.Utils.Tools.floatToTime(time)+","+Assets.Script.Utils.Tools.floatToTime(datalevel.getDataPlayer().player_time)+","
-				                                    +gems+","+redGemsCollected
+				                                    +gems+","+redGemsCollected.Count
 				                                    +",,"+time+","+datalevel.getDataPlayer().player_time
 				                                    +",");
 			}
