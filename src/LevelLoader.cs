@@ -35,10 +35,10 @@ public class LevelLoader : MonoBehaviour, ICreatePrefab
 	#region listener
 	private void loadingPrefabDone(int obj)
 	{
+		AssetsManager.Instance.OnLoadingFinishJobId -= loadingPrefabDone;
+		AssetsManager.Instance.OnLoadingProgess -= loadingAssetsProgress;
 		Debug.LogError("Loading level ... starting");
 		createLevel(levelData);
-		if(autoDestroyWhenDone)
-			DestroyImmediate(this.gameObject);
 		Debug.Log("Loading level ... done destroyed?"+autoDestroyWhenDone);
 	}
 	#endregion
@@ -145,6 +145,7 @@ public class LevelLoader : MonoBehaviour, ICreatePrefab
 				if(prefab == null)
 				{
 					Debug.LogError("Can't find prefab:"+levelItemData.idPrefab);
+					continue;
 				}
 				if(DEBUG)
 					Debug.Log("creat:"+levelData.items.Count);
@@ -197,6 +198,8 @@ public class LevelLoader : MonoBehaviour, ICreatePrefab
 	            Debug.LogError("EVENT LISTENER-TARGET:"+nextDel.Target);
 	        }
 		}
+		if(autoDestroyWhenDone)
+			DestroyImmediate(this.gameObject);
 	}
 
 	public GameObject getPrefab( int idPrefab)

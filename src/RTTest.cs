@@ -1,14 +1,16 @@
 /*
  * After each render by its camera, this reads the full screen into a new RGB24 texture and then
- * captures again through RenderTextureFree. Neither texture is stored.
+ * captures again through RenderTextureFree. Neither texture is stored: both are destroyed.
  */
+using System.Collections;
 using UnityEngine;
 
 public class RTTest : MonoBehaviour {
 
 	public float refresh = 1;
-	void Start(){
-		RenderTextureFree.Capture();
+	IEnumerator Start(){
+		yield return new WaitForEndOfFrame();
+		Destroy(RenderTextureFree.Capture());
 	}
 	public void OnPostRender(){
 
@@ -21,8 +23,9 @@ public class RTTest : MonoBehaviour {
 		
 		sourceTex.ReadPixels(rect,padx, pady,false);
 		sourceTex.Apply();
+		Destroy(sourceTex);
 		
-		RenderTextureFree.Capture();
+		Destroy(RenderTextureFree.Capture());
 		
 	}
 }

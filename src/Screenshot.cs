@@ -41,7 +41,7 @@ public class Screenshot : MonoBehaviour {
 		
 		yield return 0;
 		byte[] bytes = texture.EncodeToPNG(); 
-		// File.WriteAllBytes throws if the screens directory does not exist.
+		Directory.CreateDirectory(Application.dataPath + "/../screens");
 		File.WriteAllBytes(Application.dataPath + "/../screens/s_" +nameSaveFile+ ".png", bytes);
 		count++;
 		

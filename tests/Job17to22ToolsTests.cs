@@ -125,6 +125,7 @@ public class Job17to22ToolsTests : World
         string root = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(root, "Data"));
         PlayLevel(4);
+        Directory.Delete(Path.Combine(root, "screens"));
         Do("key k", "wait 0.2");
         byte[] png = File.ReadAllBytes(Path.Combine(root, "screens", "s_level_4.png"));
         Directory.Delete(root, true);
@@ -286,10 +287,16 @@ public class Job17to22ToolsTests : World
         LevelSaveData copy = ScriptableObject.CreateInstance<LevelSaveData>();
         copy.itemsBase64 = save.itemsBase64;
         LevelLoader loader = new GameObject("loader").AddComponent<LevelLoader>();
+        loader.autoDestroyWhenDone = true;
         Transform[] items = null;
         loader.OnLoadingDone += (l, level) => items = level.transform.Cast<Transform>().ToArray();
         loader.loadLevel(copy);
         Do("wait 0.2");
+        int job = 0;
+        AssetsManager.Instance.OnLoadingFinishJobId += id => job = id;
+        AssetsManager.Instance.loadAssetsAsync(new List<int>(), 7);
+        Do("wait 0.2");
+        Assert.True(loader == null && job == 7 && items.All(t => t != null));
         Assert.Equal(save.items.Select(i => (i.x, i.y, i.az)), items.Select(t => (t.position.x, t.position.y, Mathf.Round(t.eulerAngles.z))));
         Assert.Equal(12f, items[0].GetComponent<Bumper>().bumperForce);
         bridge = items[1].GetComponent<Drawbridge>();
