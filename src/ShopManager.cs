@@ -278,7 +278,7 @@ public class ShopManager : MonoBehaviour
         public Vector3 getPositionIconFor(int indice)
         {
             int numColumn = indice % nbIconByLine;
-            int numLine = (int)(indice / nbIconByColumns);
+            int numLine = (int)(indice / nbIconByLine);
 
 
             return ((Vector2)startPosition).toVector3(0) + new Vector3(spaceBetween.x * numColumn, -spaceBetween.y * numLine, defaultZ);

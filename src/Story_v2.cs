@@ -2,8 +2,8 @@
  * Plays a fixed story intro. Awake sets normal time, hides the dialogue panel and puts the first
  * camera at its start position. One coroutine then runs in order: the scene tweens, two camera
  * moves, six voiced and localized dialogue lines, the puppet sequence, a music change and colour
- * fades, and finally a switch to the map scene. Each dialogue wait is the voice clip's length plus
- * one second, so the voice clips set the pacing. The nested serializable classes hold the data set
+ * fades, and finally a switch to the map scene. Each dialogue wait is the voice clip's length (3 s
+ * for a line without one) plus one second, so the voice clips set the pacing. The nested serializable classes hold the data set
  * in the Inspector. HideStuff dereferences dialoguePanel and cameraMoveFirst in Awake, so both
  * must be assigned.
  */
@@ -205,15 +205,16 @@ public class Story_v2 : MonoBehaviour {
 	public AudioClip clipToSwitch;
 
 	/// <summary>
-	/// `text` is a localization key, not the shown text. The clip length is returned so that
-	/// AnimationRoutine can time its waits. An index outside `dialogues` throws.
+	/// `text` is a localization key, not the shown text. The clip length, or 3 s without a clip, is
+	/// returned so that AnimationRoutine can time its waits. An index outside `dialogues` throws.
 	/// </summary>
 	public float PlayDialogue(int indice, Story_DialoguePanel panel){
 		Story_Dialogue dialogue = dialogues[indice];
 		audio.PlayOneShot(dialogue.clipAudio);
 		panel.Read(LocalizationManager.getInstance().getValue(dialogue.text));
-		StartCoroutine(routineTalk(dialogue.clipAudio.length));
-		return dialogue.clipAudio.length;
+		float duration = dialogue.clipAudio == null ? 3.0f : dialogue.clipAudio.length;
+		StartCoroutine(routineTalk(duration));
+		return duration;
 	}
 	/// <summary>
 	/// The talk animation runs from 0.2 s until 0.2 s before the clip ends. For example, with a 3 s

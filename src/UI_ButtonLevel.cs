@@ -209,7 +209,11 @@ public class UI_ButtonLevel : MonoBehaviour
     [Obsolete]
     internal void setIsLast(bool isLast = true)
     {
-        this.isFinalLevel = true;
+        this.isFinalLevel = isLast;
+        if (!isLast)
+        {
+            return;
+        }
 
         if (data.isLocked())
         {

@@ -291,7 +291,7 @@ public class UI_GameController : MonoBehaviour
                 text_TimeNeeded.text = Tools.floatToTime(timeMedal);
             }
 
-            text_TimeNeeded.gameObject.SetActive(!isRace);
+            text_TimeNeeded.gameObject.SetActive(!isRace && timeMedal != 0f);
             text_TimeNeeded.Commit();
             textTime.Commit();
 
@@ -447,6 +447,7 @@ public class UI_GameController : MonoBehaviour
             {
                 nextLevelAvailable = Game.getInstance().idCurrentLevel == Game.ID_LEVEL_BOSS;
             }
+            button_next.gameObject.SetActive(nextLevelAvailable);
 
             parent.StopAllCoroutines();
             try
@@ -562,7 +563,8 @@ public class UI_GameController : MonoBehaviour
 
     public void InitReady()
     {
-        ready.GetComponent<tk2dUIItem>().OnClick += ClickedReady;
+        if (ready != null)
+            ready.GetComponent<tk2dUIItem>().OnClick += ClickedReady;
     }
 
     public void ClickedReady()
@@ -576,7 +578,8 @@ public class UI_GameController : MonoBehaviour
 
     public void ReadyOnDestroy()
     {
-        ready.GetComponent<tk2dUIItem>().OnClick -= ClickedReady;
+        if (ready != null)
+            ready.GetComponent<tk2dUIItem>().OnClick -= ClickedReady;
     }
 
     public void ShowReady()
@@ -780,7 +783,8 @@ public class UI_GameController : MonoBehaviour
             UI_End.button_restart.OnClick -= Restart;
             UI_End.button_next.OnClick -= NextLevel;
 
-            Game.instance.OnStateChanged -= gameStateChanged;
+            if (Game.instance != null)
+                Game.instance.OnStateChanged -= gameStateChanged;
 
             level.OnStateChanged -= levelStateChanged;
         }

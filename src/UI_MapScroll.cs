@@ -228,9 +228,9 @@ public class UI_MapScroll : MonoBehaviour
         if(state.Equals(UI_Manager.TouchGestureState.UPDATE)) {
             
             // Pixels become world units. For example, with a view 10 units wide on a
-            // 1000-pixel-wide resolution, a 50-pixel drag moves 0.5 units.
-            move.x = rectCameraLimit.width*move.x/Screen.currentResolution.width;
-            move.y = rectCameraLimit.height*move.y/Screen.currentResolution.height;
+            // 1000-pixel-wide screen, a 50-pixel drag moves 0.5 units.
+            move.x = rectCameraLimit.width*move.x/Screen.width;
+            move.y = rectCameraLimit.height*move.y/Screen.height;
             
             currentSpeed = move;
             scroll(move);

@@ -538,7 +538,7 @@ public class UI_MapWorldController : MonoBehaviour
                         iTween.Hash("time", timeBottomToShow,
                         "position", info_panelBottom.positionPanelShowBottom,
                                         "islocal", true,
-                                        "easetype2", iTween.EaseType.easeInOutQuad)
+                                        "easetype", iTween.EaseType.easeInOutQuad)
                                         );
     }
 

@@ -56,7 +56,8 @@ public class UI_PauseController : MonoBehaviour
 	
 	void Restart()
 	{
-		Game.getInstance().goMenu((Game.instance.idCurrentLevel));
+		Game.getInstance().restart(Level.getInstance());
+		HideWindow(window);
 	}
 	
 	void GoMenu()

@@ -67,6 +67,7 @@ public class Job03Job10to12StoryTests : World
     {
         Program.Boot("Story");
         Story_v2 story = Object.FindObjectOfType<Story_v2>();
+        story.dialogues[5].clipAudio = null; // a line without a voice clip is still said, then the map opens
         string musicAtLine3 = null, musicAtLine6 = null;
         Color tint = Color.white;
         bool puppetTookTheCrystal = false;
@@ -180,6 +181,7 @@ public class Job03Job10to12StoryTests : World
         {
             int expected = record.infos.FindIndex(s => s.time >= elder.currentTime);
             Assert.True(expected == elder.currentIndicePos && expected >= last);
+            Assert.Equal(record.infoState[elder.currentIndiceState].isHook, elder.lineHook.gameObject.activeSelf);
             Assert.Equal(last = expected, elder.transform.position.x, 3);
         }
         Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "hook_mark(Clone)").Length);

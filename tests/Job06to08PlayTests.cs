@@ -152,6 +152,15 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
+    public void Job08_WithoutAReadyButtonTheLevelStartsAndPausesAsEver()
+    {
+        Play();
+        UI_GameController.getInstance().ready = null;
+        Do("wait 1", "click button_pause");
+        Assert.Equal((Level.LevelState.PAUSE, Level.LevelState.RUNNING), (L.state, L.previousStatePause));
+    }
+
+    [Fact]
     public void Job16_EachWorldPlaysItsMusicAndTheWinJingleGoesBackToIt()
     {
         Play("wait 1");

@@ -64,6 +64,8 @@ public class Job13to15ShopChallengeTests : World
         Assert.Equal(8, ShopManager.instance.characterIcons.Count);
         Assert.Equal(grid.getPositionIconFor(0), At("icon_player"));
         Assert.Equal(grid.getPositionIconFor(5), At("icon_elder"));
+        var grid4x2 = new ShopManager.PositionIcon { spaceBetween = new Vector2(2, 2), nbIconByLine = 4, nbIconByColumns = 2 };
+        Assert.Equal(new Vector3(2, -2, 0), grid4x2.getPositionIconFor(5));
         Assert.Equal(new[] { null, "CS_trial_lock_gem", "CS_trial_lock_facebook", "CS_paid_lock_gem" },
             new[] { Lock("player"), Lock("ranger"), Lock("elder"), Lock("demon") });
         Assert.Equal(At("icon_player").x + 0.6f, At("exclamation_mark").x, 3);

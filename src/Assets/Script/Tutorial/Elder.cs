@@ -113,7 +113,7 @@ namespace Assets.Script.Tutorial {
 			bool changed = false;
 			// The state cursor moves forward while the next state's start time has passed, and
 			// changeState runs only when it actually moved.
-			while (currentIndiceState < record.infoState.Count && record.infoState[currentIndiceState+1].time < currentTime) {
+			while (currentIndiceState+1 < record.infoState.Count && record.infoState[currentIndiceState+1].time < currentTime) {
 				currentIndiceState++;
 					changed = true;
 
