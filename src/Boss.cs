@@ -59,9 +59,12 @@ public class Boss : IObject,IReset{
 
 
 	/// <summary>
-	/// Each hit costs one health, and hitting one eye reopens the other if it is closed.
+	/// Each hit on a living boss costs one health, and hitting one eye reopens the other if it is closed.
 	/// </summary>
 	public void takeDamage(WeakSpot spot,Player player){
+		if(health <= 0){
+			return;
+		}
 		health--;
 
 		//allumer l'autre spot
@@ -77,8 +80,10 @@ public class Boss : IObject,IReset{
 		checkAlive();
 
 
-		armLeft.TakeDamage();
-		armRight.TakeDamage();
+		if(health > 0){
+			armLeft.TakeDamage();
+			armRight.TakeDamage();
+		}
 	}
 
 	void checkAlive(){
@@ -118,6 +123,7 @@ public class Boss : IObject,IReset{
 	 * */
 	public void reset(){
 		gameObject.SetActive(true);
+		StopCoroutine("ExplodeRoutine");
 		armLeft.reset();
 		armRight.reset();
 		weakSpot_left.Reset();

@@ -124,6 +124,7 @@ public class HookGear : Hook, IReset, I_hasID, ISaveable {
                         if (d.ID == IDTarget)
                         {
                             target = d;
+                            gearTransform = gear.transform;
                             break;
                         }
 
@@ -144,13 +145,15 @@ public class HookGear : Hook, IReset, I_hasID, ISaveable {
     {
         checkTarget();
 		StartCoroutine("updateTarget");
-		target.startChange();
+		if (target != null)
+			target.startChange();
 		base.activate();
 	}
 	public override void deactivate()
     {
 		StopCoroutine("updateTarget");
-		target.stopChange();
+		if (target != null)
+			target.stopChange();
 		base.deactivate();
 	}
 

@@ -244,8 +244,13 @@ public class Job03Job10to12StoryTests : World
         Assert.False(Object.FindObjectOfType<BossManager>().doorAnimation.isPlaying);
         Do("click button_ready");
         for (int i = 0; i < 4; i++) boss.takeDamage(eye, player);
+        Vector3 arm = boss.armLeft.transform.localPosition;
         Do("wait 0.1");
         Assert.True(State == Level.LevelState.RUNNING && GameObject.Find("effect_boss_explosion(Clone)") != null);
+        // Dead, the arms stay still and a hit during the explosions changes nothing.
+        boss.takeDamage(boss.weakSpot_right, player);
+        Do("wait 0.5");
+        Assert.Equal((arm, 0), (boss.armLeft.transform.localPosition, boss.health));
         Do("wait 3.5");
         Assert.Equal(Level.LevelState.END_WIN, State);
     }

@@ -125,6 +125,33 @@ public class Job09DevicesTests : World
         Assert.True(bridge.getValue() < v, "let go, it goes down");
     }
 
+    // A gear and a bridge placed as they are, not by the level's creators, and a gear whose ID no bridge has.
+    [Fact]
+    public void GearFindsAnUnlistedBridgeByItsIDAndWithoutABridgeIsAPlainHook()
+    {
+        Hold(5);
+        T Place<T>(string prefab, float x) where T : Component =>
+            ((GameObject)Object.Instantiate(Prefabs.Items[prefab], new Vector3(x, 2, 0), Quaternion.identity)).GetComponent<T>();
+        Drawbridge bridge = Place<Drawbridge>("Drawbridge", 0);
+        bridge.ID = 9;
+        bridge.endPosition = new Vector2(0, 4);
+        HookGear gear = Place<HookGear>("HookGear", -9), lone = Place<HookGear>("HookGear", 1);
+        gear.setID(9);
+        lone.setID(8);
+        Do("wait 0.1");
+        P.isClockWise = true;
+        gear.activate();
+        Do("wait 0.3");
+        Assert.Same(bridge, gear.target);
+        Assert.True(bridge.getValue() > 0.1f && gear.gear.transform.eulerAngles.z != 0);
+
+        P.transform.position = new Vector3(1, 0, 0);
+        lone.selectHook(P);
+        Assert.Same(lone, P.hook);
+        P.unHook();
+        Assert.Null(P.hook);
+    }
+
     [Fact]
     public void ActivateTimerTurnsTheTimedHookOffAndLetsThePlayerGoAnUntimedOneStaysOn()
     {
