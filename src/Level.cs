@@ -366,10 +366,13 @@ public class Level : MonoBehaviour,IReset {
         Door d = gameObject.GetComponentInChildren<Door>();
         if (popupKey != null || d != null)
         {
-            toReset.Add(d);
-            popupKey.door = d;
+            if (d != null)
+                toReset.Add(d);
+            if (popupKey != null)
+                popupKey.door = d;
             doorEnd = d;
-            popupKey.hide(); 
+            if (popupKey != null)
+                popupKey.hide(); 
         }
     }
 
@@ -390,8 +393,10 @@ public class Level : MonoBehaviour,IReset {
         Door d = gameObject.GetComponentInChildren<Door>();
         if (popupKey != null || d != null)
         {
-            toReset.Add(d);
-            popupKey.door = d;
+            if (d != null)
+                toReset.Add(d);
+            if (popupKey != null)
+                popupKey.door = d;
             doorEnd = d;
         }
     }
@@ -410,7 +415,7 @@ public class Level : MonoBehaviour,IReset {
         }
     }
 
-    public Dictionary<int,Gem> redGems;
+    public Dictionary<int,Gem> redGems = new Dictionary<int,Gem>();
 
     public Gem redGem;
 
@@ -591,6 +596,7 @@ public class Level : MonoBehaviour,IReset {
             }
         }
         catch (Exception e) { 
+            Debug.LogError("[Level]error saving the level:" + e);
         }
         try
         {

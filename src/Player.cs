@@ -416,7 +416,7 @@ public class Player : IObject, Assets.Script.IReset
         if (hook == null)
             return;
 
-        radius = Mathf.Clamp(radius, hook.minStringLength, hook.maxStringLengthSquared);
+        radius = Mathf.Clamp(radius, hook.minStringLength, (float)Math.Sqrt(hook.maxStringLengthSquared));
     }
 
     public void changeStringLength(float value) {
@@ -424,7 +424,7 @@ public class Player : IObject, Assets.Script.IReset
         if (hook == null)
             return;
 
-        radius = Mathf.Clamp(value + radius, hook.minStringLength, hook.maxStringLengthSquared);
+        radius = Mathf.Clamp(value + radius, hook.minStringLength, (float)Math.Sqrt(hook.maxStringLengthSquared));
 
     }
 
@@ -805,7 +805,8 @@ public class Player : IObject, Assets.Script.IReset
         myRigidBody.isKinematic = true;
 
 			Debug.LogError("WAIT");
-        trailParticle.Stop();
+        if (trailParticle != null)
+            trailParticle.Stop();
 
 			Debug.LogError("WAIT2");
     }
@@ -818,7 +819,8 @@ public class Player : IObject, Assets.Script.IReset
         myRigidBody.isKinematic = false;
         myRigidBody.WakeUp();
 			
-        trailParticle.Play();
+        if (trailParticle != null)
+            trailParticle.Play();
 		renderer.enabled = true;
     }
 

@@ -88,6 +88,22 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
+    public void Job06_ALevelWithADoorAndNoKeyGetsReadyAndAPlayerWithoutATrailRuns()
+    {
+        PlayerPrefs.SetInt("player_gems", 3);
+        Program.Boot("Map");
+        var save = GameData.Instance.getLevelSave(4);
+        save.itemsFromBase64();
+        save.items.RemoveAll(item => item.idPrefab == Prefabs.Id("Key"));
+        save.itemsToBase64();
+        Do("wait 1", "click level_4", "wait 0.5", "click button_go", "wait 1");
+        Assert.True(Obj("button_ready") != null && L.doorEnd == Obj("Door").GetComponent<Door>());
+        P.trailParticle = null;
+        Do("click button_ready", "wait 0.1");
+        Assert.Equal(Level.LevelState.RUNNING, L.state);
+    }
+
+    [Fact]
     public void Job07_TheWinSavesUnlocksShowsTheEndPanelAndNextPlaysOnOrEnds()
     {
         Play("wait 1");
