@@ -6,7 +6,7 @@ public class EffectDeleteCollide : MonoBehaviour {
 		Object.Destroy(this.gameObject);
 	}
 	
-	public void OnColliderEnter(Collision c){
+	public void OnCollisionEnter(Collision c){
 		Object.Destroy(this.gameObject);
 	}
 

@@ -22,6 +22,7 @@ public class FlashSprite : MonoBehaviour {
 	{
 		if(!flashing){
 		this.flashing = true;
+		StopCoroutine("FlashRoutine");
 		StartCoroutine("FlashRoutine");
 		}
 	}

@@ -30,7 +30,7 @@ public class HookActivate : Hook, IActiveable
             setCanBeHooked(false);
         }
 
-        if (isActivated())
+        if (useTimer && isActivated())
         {
 			currentTime += Time.deltaTime;
 			if(timeTimer < currentTime)

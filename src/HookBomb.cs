@@ -37,7 +37,7 @@ public class HookBomb : Hook, IReset
         if (effectBomb.spark != null)
         {
             effectBomb.spark.Stop();
-            Destroy(effectBomb.spark);
+            Destroy(effectBomb.spark.gameObject);
             effectBomb.spark = null;
         }
     }

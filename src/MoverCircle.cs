@@ -16,7 +16,7 @@ public class MoverCircle : IMover
 			if(isLocal){
 				myTransform.localPosition = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin( indice) * radius,-Mathf.Cos(indice)*radius);
 			}else{
-				myTransform.position = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin(indice) * radius,-Mathf.Cos(indice)*radius);
+				myTransform.position = Vector2Extender.toVector3(positionPivot,myTransform.position.z) + new Vector3(Mathf.Sin(indice) * radius,-Mathf.Cos(indice)*radius);
 			}
 		}
 	}

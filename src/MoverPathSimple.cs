@@ -25,7 +25,7 @@ public class MoverPathSimple : MonoBehaviour {
         obj = Instantiate(prefab, pos, Quaternion.identity) as GameObject;  
 		iTween.MoveTo(obj, iTween.Hash("time", time, "path", 
 			iTweenPath.GetPath(pathName),
-			"easeType", true,
+			"easeType", ease,
 			"oncompletetarget", gameObject,
 			"oncomplete", "MoveOnPath")); 
     }

@@ -46,8 +46,8 @@ using Assets.Script.Item;
     {
         if(Vector2.Distance(currentPosition,getPosition()) < 0.1f)
         {
-            goToNext();
             currentPosition = waypoints[indiceWaypoints];
+            goToNext();
         }
      
         moveTo(currentPosition);

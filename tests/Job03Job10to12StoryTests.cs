@@ -256,6 +256,17 @@ public class Job03Job10to12StoryTests : World
     }
 
     [Fact]
+    public void ARestartDuringTheBossExplosionsStopsThemAndDoesNotWin()
+    {
+        Boss boss = BossFight();
+        bool won = false;
+        Level.getInstance().OnStateChanged += (level, state, old) => won |= state == Level.LevelState.END_WIN;
+        for (int i = 0; i < 4; i++) boss.takeDamage(boss.weakSpot_left, Player.instance);
+        Do("wait 0.2", "click button_pause", "click button_restart", "click button_ready", "wait 4");
+        Assert.False(won);
+    }
+
+    [Fact]
     public void BossArmEndsItsCycleAndStopsOnceTheLevelLeavesRunning()
     {
         BossArm arm = BossFight().armLeft;

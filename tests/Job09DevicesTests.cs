@@ -251,6 +251,14 @@ public class Job09DevicesTests : World
     }
 
     [Fact]
+    public void BatsFlyTheirPathWithTheMoversEase()
+    {
+        PlayLevel(8);
+        MoverPathSimple bats = Item<MoverPathSimple>("BatPath");
+        Assert.Equal(bats.ease, bats.obj.GetComponent<iTween>().easeType);
+    }
+
+    [Fact]
     public void BeeNestSleepsAttacksWithinItsRadiusGoesHomeBeyondTheOtherAndItsBeeKills()
     {
         Hold(8);
