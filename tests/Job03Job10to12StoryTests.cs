@@ -246,10 +246,26 @@ public class Job03Job10to12StoryTests : World
         Assert.False(Object.FindObjectOfType<BossManager>().doorAnimation.isPlaying);
         Do("click button_ready");
         for (int i = 0; i < 4; i++) boss.takeDamage(eye, player);
+        Vector3 arm = boss.armLeft.transform.localPosition;
         Do("wait 0.1");
         Assert.True(State == Level.LevelState.RUNNING && GameObject.Find("effect_boss_explosion(Clone)") != null);
+        // Dead, the arms stay still and a hit during the explosions changes nothing.
+        boss.takeDamage(boss.weakSpot_right, player);
+        Do("wait 0.5");
+        Assert.Equal((arm, 0), (boss.armLeft.transform.localPosition, boss.health));
         Do("wait 3.5");
         Assert.Equal(Level.LevelState.END_WIN, State);
+    }
+
+    [Fact]
+    public void ARestartDuringTheBossExplosionsStopsThemAndDoesNotWin()
+    {
+        Boss boss = BossFight();
+        bool won = false;
+        Level.getInstance().OnStateChanged += (level, state, old) => won |= state == Level.LevelState.END_WIN;
+        for (int i = 0; i < 4; i++) boss.takeDamage(boss.weakSpot_left, Player.instance);
+        Do("wait 0.2", "click button_pause", "click button_restart", "click button_ready", "wait 4");
+        Assert.False(won);
     }
 
     [Fact]
