@@ -38,14 +38,14 @@ public class BeeNest : IObject {
 			return;
 		}
 			//get distance
-			float distance = this.distanceSquared(this.player);
+			float squaredDistance = this.distanceSquared(this.player);
 
 
-			if(distance>radiusSquaredLeaveAlone && this.stateBeeNest.Equals(StateBeeNest.ASSAULT)){
+			if(squaredDistance>radiusSquaredLeaveAlone && this.stateBeeNest.Equals(StateBeeNest.ASSAULT)){
 					this.stateBeeNest = StateBeeNest.GO_HOME;
 			}
 
-			if(distance<radiusSquaredAssault && !this.stateBeeNest.Equals(StateBeeNest.ASSAULT)){
+			if(squaredDistance<radiusSquaredAssault && !this.stateBeeNest.Equals(StateBeeNest.ASSAULT)){
 
 					this.stateBeeNest = StateBeeNest.ASSAULT;
 					this.beginAssault();
@@ -116,8 +116,8 @@ public class BeeNest : IObject {
 
 	private Vector2 getPosition (GameObject go)
 	{
-		Vector3 v3 = go.transform.position;
-			return new Vector2(v3.x,v3.y);
+		Vector3 position = go.transform.position;
+			return new Vector2(position.x,position.y);
 	}
 
 	private void beginAssault ()
@@ -137,9 +137,9 @@ public class BeeNest : IObject {
 		}
 	}
 
-	private Vector3 setPositionFor (int p1, int p2)
+	private Vector3 setPositionFor (int indice, int count)
 	{
-		Vector2 v2 = getPosition();
-		return new Vector3(v2.x+2.0f*(UnityEngine.Random.value -0.5f),v2.y+2.0f*(UnityEngine.Random.value -0.5f),-0.1f);
+		Vector2 nestPosition = getPosition();
+		return new Vector3(nestPosition.x+2.0f*(UnityEngine.Random.value -0.5f),nestPosition.y+2.0f*(UnityEngine.Random.value -0.5f),-0.1f);
 	}
 }
