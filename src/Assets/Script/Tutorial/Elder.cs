@@ -169,8 +169,8 @@ namespace Assets.Script.Tutorial {
 		/// </summary>
 		public void updateHand(){
 			Vector2 hook = hookPosition;
-			Vector2 player = getPosition();
-			Vector2 vec = (hook-player).normalized * animationInfo.radius;
+			Vector2 elder = getPosition();
+			Vector2 vec = (hook-elder).normalized * animationInfo.radius;
 			animationInfo.handHookedTransform.localPosition = animationInfo.startingPosHandHooked;
 			animationInfo.handHookedTransform.position += new Vector3(vec.x,vec.y,animationInfo.handHookedTransform.position.z);
 			Vector3 handPos = animationInfo.handHookedTransform.localPosition;

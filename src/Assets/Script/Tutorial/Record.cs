@@ -84,10 +84,10 @@ namespace Assets.Script.Tutorial
     public class InfoPosition
     {
 
-        public InfoPosition(float time1, Vector2 vector2)
+        public InfoPosition(float time1, Vector2 playerPosition)
         {
             time = time1;
-            position = vector2;
+            position = playerPosition;
         }
 
         public float time;

@@ -153,21 +153,21 @@ namespace Assets.Script.Tutorial
             bool alreadyCreated = step2Info.listHook.Count > 0;
             for(int i = 0; i < step2Info.positionHookEnd.Count; i++)
             {
-                Vector2 v = step2Info.positionHookEnd[i];
+                Vector2 end = step2Info.positionHookEnd[i];
                 // With yDiff 5, an end of (2, 1) gives a start of (2, 6).
-                Vector2 start = v + new Vector2(0, step2Info.yDiff);
+                Vector2 start = end + new Vector2(0, step2Info.yDiff);
                 step2Info.positionHookStart.Add(start);
-                GameObject temp;
+                GameObject hook;
                 if (alreadyCreated)
                 {
-                    temp = step2Info.listHook[i].gameObject;
-                    temp.SetActive(true);
+                    hook = step2Info.listHook[i].gameObject;
+                    hook.SetActive(true);
                 }
                 else
                 {
-                    temp = Instantiate(step2Info.prefabHook, start, Quaternion.identity) as GameObject;
-                    step2Info.listHook.Add(temp.GetComponent<IObject>());
-                    Level.getInstance().addHook(temp.GetComponent<Hook>());
+                    hook = Instantiate(step2Info.prefabHook, start, Quaternion.identity) as GameObject;
+                    step2Info.listHook.Add(hook.GetComponent<IObject>());
+                    Level.getInstance().addHook(hook.GetComponent<Hook>());
                 }
             }
             float timeStarted = Time.time;
