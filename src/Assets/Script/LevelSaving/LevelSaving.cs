@@ -62,8 +62,8 @@ namespace Assets.Script.LevelSaving
             Debug.LogError("addOrModifyComponent ");
             Ferr2D_Path pahth = gameobject.GetComponent<Ferr2D_Path>();
             pahth.pathVerts = new List<Vector2>();
-            List<Vector2> test = Vector2Serialize.toListVector2(pathVertex);
-            foreach (Vector2 v in test)
+            List<Vector2> vertices = Vector2Serialize.toListVector2(pathVertex);
+            foreach (Vector2 v in vertices)
             {
                 pahth.pathVerts.Add(v);
             }

@@ -137,7 +137,6 @@ namespace Assets.Script.LevelSaving
 
         public void saveOnWorldAndLevelManager()
         {
-            WorldLevelManager temp = worldAndLevelManager;
         }
 
         public void setNumberOfGemUnlock(PathLevel path, float percentage, int currentNb)

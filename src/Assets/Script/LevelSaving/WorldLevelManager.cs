@@ -104,12 +104,12 @@ namespace Assets.Script.LevelSaving
             return null;
         }
 
-        public PathLevel getPathWithId(int idPreviousLevel)
+        public PathLevel getPathWithId(int idPath)
         {
             return pathsLevel.Find(
                 (PathLevel item) =>
                 {
-                    return item.id == idPreviousLevel;
+                    return item.id == idPath;
                 }
                 );
         }
