@@ -9,9 +9,9 @@ namespace Assets.Script.GUI_System
         public void Awake()
         {
             Vector3 corner = CameraExtender.getCorner(Camera.main, transform.position,false, right);
-            Vector3 t = transform.position;
-            t.x = corner.x;
-            transform.position = t;
+            Vector3 position = transform.position;
+            position.x = corner.x;
+            transform.position = position;
         }
     }
 }
