@@ -191,8 +191,6 @@ public class Player : IObject, Assets.Script.IReset
         
         if (tapping) {
 
-            Hook oldHook = hook;
-
             if (hook != null) {
                 unHook();
             } else {
@@ -295,10 +293,10 @@ public class Player : IObject, Assets.Script.IReset
         Level level = Level.getInstance();
         handlePC();
 
-        Vector2 tempPos = getPosition();
+        Vector2 posOfPlayer = getPosition();
 
         foreach (Hook hook in level.hooks) {
-            bool inRange = hook.UpdateInRange( tempPos );
+            bool inRange = hook.UpdateInRange( posOfPlayer );
             hook.setInRange(inRange);
         }
 
@@ -440,8 +438,6 @@ public class Player : IObject, Assets.Script.IReset
 
 
 
-        float toAdd = speedMinAround - speed;
-
         if (speed + treshold < speedMinAround) {
             acceleration = defaultAcceleration;
             velocity += velocity.normalized * acceleration;
@@ -497,14 +493,14 @@ public class Player : IObject, Assets.Script.IReset
 
             Vector2 diff = posOfHook - posOfPlayer;
 
-            Vector2 tmpvel = new Vector2(-diff.y, diff.x);
-            tmpvel = tmpvel.normalized;
+            Vector2 tangent = new Vector2(-diff.y, diff.x);
+            tangent = tangent.normalized;
 
             if (isClockWise == true)
-                tmpvel *= -1;
+                tangent *= -1;
 
             float velo = velocity.magnitude;
-            this.velocity = tmpvel * (velo + forceUnhook * (velo / speedMaxAround));
+            this.velocity = tangent * (velo + forceUnhook * (velo / speedMaxAround));
             
             hideString();
             hook = null;
