@@ -46,20 +46,20 @@ public class RectCamera : MonoBehaviour
     public Vector3 getCorner()
     {
         Vector3 result = new Vector3();
-        Vector3 c = transform.position;
-        float z = c.z;
+        Vector3 center = transform.position;
+        float z = center.z;
         float distance = Camera.main.transform.position.z - transform.position.z;
-        Vector3 d1 = Camera.main.WorldToViewportPoint(c);
-        Vector3 d2 = Camera.main.WorldToViewportPoint(c + new Vector3(rectangle.width / 2, rectangle.height / 2));
-        Vector2 c_d = d2 - d1;
+        Vector3 centerInViewport = Camera.main.WorldToViewportPoint(center);
+        Vector3 cornerInViewport = Camera.main.WorldToViewportPoint(center + new Vector3(rectangle.width / 2, rectangle.height / 2));
+        Vector2 halfSizeInViewport = cornerInViewport - centerInViewport;
 
-        result = new Vector3(1 - c_d.x, c_d.y, distance);
+        result = new Vector3(1 - halfSizeInViewport.x, halfSizeInViewport.y, distance);
 
         switch (vertical)
         {
             case SIDE_MAGNET_VERTICAL.BOTTOM:
             {
-                result.y = 1 - c_d.y;                
+                result.y = 1 - halfSizeInViewport.y;                
             }
                 break;
             case SIDE_MAGNET_VERTICAL.MIDDLE:
@@ -67,7 +67,7 @@ public class RectCamera : MonoBehaviour
                 break;
             case SIDE_MAGNET_VERTICAL.TOP:
                 {
-                    result.y = 0 + c_d.y;
+                    result.y = 0 + halfSizeInViewport.y;
                 }
                 break;
         }
@@ -76,7 +76,7 @@ public class RectCamera : MonoBehaviour
         {
             case SIDE_MAGNET_HORIZONTAL.LEFT:
                 {
-                    result.x = 1 - c_d.x;  
+                    result.x = 1 - halfSizeInViewport.x;  
                 }
                 break;
             case SIDE_MAGNET_HORIZONTAL.MIDDLE:
@@ -84,17 +84,17 @@ public class RectCamera : MonoBehaviour
                 break;
             case SIDE_MAGNET_HORIZONTAL.RIGHT:
                 {
-                    result.x = 0 + c_d.x;  
+                    result.x = 0 + halfSizeInViewport.x;  
                 }
                 break;
         }
 
         result = Camera.main.ViewportToWorldPoint(result);
         if (horizontal.Equals(SIDE_MAGNET_HORIZONTAL.NONE))
-            result.x = c.x;
+            result.x = center.x;
 
         if (vertical.Equals(SIDE_MAGNET_VERTICAL.NONE))
-            result.y = c.y;
+            result.y = center.y;
 
         result.z = z;
         return result;
