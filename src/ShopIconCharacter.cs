@@ -154,7 +154,6 @@ public class ShopIconCharacter : MonoBehaviour {
         }
         
 
-        GameObject newOne = Instantiate(prefab_exclamationMark, pos, Quaternion.identity) as GameObject;
-        exclamation = newOne;
+        exclamation = Instantiate(prefab_exclamationMark, pos, Quaternion.identity) as GameObject;
     }
 }

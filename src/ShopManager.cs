@@ -278,10 +278,10 @@ public class ShopManager : MonoBehaviour
         public Vector3 getPositionIconFor(int indice)
         {
             int numColumn = indice % nbIconByLine;
-            int numLine = (int)(indice / nbIconByLine);
+            int numLine = indice / nbIconByLine;
 
 
-            return ((Vector2)startPosition).toVector3(0) + new Vector3(spaceBetween.x * numColumn, -spaceBetween.y * numLine, defaultZ);
+            return startPosition.toVector3(0) + new Vector3(spaceBetween.x * numColumn, -spaceBetween.y * numLine, defaultZ);
         }
 
     }
