@@ -53,7 +53,7 @@ using Assets.Script.Item;
         moveTo(currentPosition);
     }
 
-    private void moveTo(Vector2 vector2)
+    private void moveTo(Vector2 destination)
     {
         Vector2 vectorTranslation  = (currentPosition - getPosition()).normalized;
         float speedThisFrame = speed * Time.deltaTime;
@@ -102,13 +102,13 @@ public class SpikePendulum : Spike
         transform.position = positionPivot;
         if (isPendulum)
         {
-            Vector3 v3 = compute(Time.time * f);
-            transform.position += v3;
+            Vector3 offset = compute(Time.time * f);
+            transform.position += offset;
         }
         else
         {
-            Vector3 v3 = computeCircle(Time.time * f);
-            transform.position += v3;
+            Vector3 offset = computeCircle(Time.time * f);
+            transform.position += offset;
         }
     }
     
