@@ -136,7 +136,6 @@ public class Story_End : MonoBehaviour {
     public IEnumerator TintRoutine(tk2dSprite renderer , Color from, Color to , float time)
     {
         float StartTime = Time.time;
-        float currentTime= Time.time;
         float ratio = 0;
         
         while (ratio <= 1.0f)
@@ -180,7 +179,6 @@ public class Story_End : MonoBehaviour {
 
     public IEnumerator routineTalk(float duration)
     {
-        float duration2 = duration / 2;
         SmoothMoves.BoneAnimation boneAnimation = elderAnimation.gameObject.GetComponent<SmoothMoves.BoneAnimation>();       
         yield return new WaitForSeconds(0.2f); //Small delay
         boneAnimation.CrossFade(Player.PLAYER_ANIMATION_TALK,0.1f);

@@ -61,8 +61,8 @@ public class Story_v2 : MonoBehaviour {
 	}
 
 	public void MoveAll(){
-		foreach (Story_Moving go in movingPart){
-			go.Move();
+		foreach (Story_Moving moving in movingPart){
+			moving.Move();
 		}
 	}
 	public void StartAnimationPuppet(){
@@ -143,7 +143,6 @@ public class Story_v2 : MonoBehaviour {
 	/// </summary>
 	public IEnumerator TintRoutine(tk2dSprite renderer, Color from, Color to, float time){
 		float StartTime = Time.time;
-		float currentTime = Time.time;
 		float ratio = 0;
 		while (ratio <= 1){
 			renderer.color = Color.Lerp(from, to, ratio);
@@ -221,7 +220,6 @@ public class Story_v2 : MonoBehaviour {
 	/// clip it crossfades to talk at 0.2 s and back to idle at 2.8 s.
 	/// </summary>
 	public IEnumerator routineTalk(float duration){
-		float duration2 = duration/2;
 		SmoothMoves.BoneAnimation boneAnimation = elderAnimation.gameObject.GetComponent<SmoothMoves.BoneAnimation>();
 		yield return new WaitForSeconds(0.2f);
 		boneAnimation.CrossFade(Player.PLAYER_ANIMATION_TALK,0.1f);
