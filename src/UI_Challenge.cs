@@ -78,7 +78,6 @@ public class UI_Challenge : MonoBehaviour {
 
 		GPLeaderBoard leaderBoard = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(challengeID);
 		GPScore score = leaderBoard.GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME,GPCollectionType.GLOBAL);
-			long longTime = score.score;
 			int position = score.rank;
 			this.text_positionLeaderboard.text= ""+position;
 			this.text_positionLeaderboard.Commit();
