@@ -27,7 +27,7 @@ public class ButtonRate : MonoBehaviour {
         string yes = LocalizationManager.getInstance().getValue("rate_text_yes");
         string later = LocalizationManager.getInstance().getValue("rate_text_later");
         string no = LocalizationManager.getInstance().getValue("rate_text_no");
-        AndroidRateUsPopUp popup = AndroidRateUsPopUp.Create(
+        AndroidRateUsPopUp.Create(
             LocalizationManager.getInstance().getValue(R.button_rate),
             LocalizationManager.getInstance().getValue("rate_text"),
             link,

@@ -114,7 +114,7 @@ public class Hook : IObject, IClick
 
     public void displayEffectOutOfRange()
     {        
-        GameObject goutOfRange = (GameObject)Instantiate(effectHookPrefab.effect_hook_outOfRange_prefab, myTransform.position + new Vector3(0, 0, 0.1f), Quaternion.identity);
+        Instantiate(effectHookPrefab.effect_hook_outOfRange_prefab, myTransform.position + new Vector3(0, 0, 0.1f), Quaternion.identity);
         try
         {
             audio.clip = effectHookPrefab.sound_hook_out_of_range;

@@ -128,7 +128,7 @@ public class HookBomb : Hook, IReset
     }
     public void displayEffect()
     {
-        UnityEngine.Object o = Instantiate(effect, getPosition(defaultZ - 0.3f), Quaternion.identity);
+        Instantiate(effect, getPosition(defaultZ - 0.3f), Quaternion.identity);
     }
 
     private void destroy()
