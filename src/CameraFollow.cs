@@ -174,15 +174,12 @@ public class CameraFollow : IObject {
 			
 			Bounds boundsBackground = spriteBackground.GetBounds();
 
-			Rect rectBackground = RectExtend.boundsToRect(boundsBackground);
-
 			Camera cameraSelected = Camera.main;
 
 			float zCam = Mathf.Abs(spriteBackground.gameObject.transform.position.z - cameraSelected.transform.position.z);
 
 			Vector3 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zCam));
 			Vector3 botton = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, zCam));
-			Vector3 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, zCam));
 			Vector3 left = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, zCam));
 
 			float width = Mathf.Abs(botton.x - min.x);

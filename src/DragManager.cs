@@ -15,7 +15,6 @@ public class DragManager : MonoBehaviour {
     {
         if (!dragIsActive)
             return;
-        Vector2 mousePos = Input.mousePosition;
         Ray ray = camera.ScreenPointToRay(Input.mousePosition);
         if (Input.GetMouseButtonDown(0))
         {

@@ -116,7 +116,6 @@ public class HookBomb : Hook, IReset
     {
         try
         {
-            Player player = Level.getInstance().player;
             Level.getInstance().hooks.Remove(this);
         }
         catch (Exception e)
