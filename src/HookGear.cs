@@ -63,7 +63,7 @@ public class HookGear : Hook, IReset, I_hasID, ISaveable {
             GameObject gamePlateForm = Level.getInstance().getObjectWithID(IDTarget);
             if (gamePlateForm == null)
             {
-                gamePlateForm = ((MonoBehaviour)targetToChange).gameObject;
+                gamePlateForm = targetToChange.gameObject;
             }
 
             Drawbridge d = gamePlateForm.GetComponent<Drawbridge>();
@@ -96,7 +96,7 @@ public class HookGear : Hook, IReset, I_hasID, ISaveable {
             GameObject gamePlateForm = Level.getInstance().getObjectWithID(IDTarget);
             if (gamePlateForm == null)
             {
-                gamePlateForm = ((MonoBehaviour)targetToChange).gameObject;
+                gamePlateForm = targetToChange.gameObject;
             }
 
             Drawbridge d = gamePlateForm.GetComponent<Drawbridge>();
