@@ -71,25 +71,25 @@ public class CameraFollow : IObject {
 			return;
 		}
 
-		Vector2 ratioVelocity;
+		Vector2 targetPosition;
 
 		if(follow.hook != null)
 		{
 			 s*=0.5f;
-			 ratioVelocity =follow.hook.getPosition();
+			 targetPosition =follow.hook.getPosition();
 
 		}
 		else
 		{
-			ratioVelocity = follow.getPosition();
+			targetPosition = follow.getPosition();
 				//secondly we apply a tendence to the velocity of the player
-			ratioVelocity += follow.myRigidBody.velocity.toVector2()*ratioSpeed;
+			targetPosition += follow.myRigidBody.velocity.toVector2()*ratioSpeed;
 		}
 	
 
 		Vector2 pos = getPosition();
 
-		Vector2 dif = (ratioVelocity - pos);
+		Vector2 dif = (targetPosition - pos);
 
 		if(dif.magnitude > 0.1f)
 		{

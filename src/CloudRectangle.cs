@@ -35,15 +35,15 @@ public class CloudRectangle : RectCamera
 
     public void init()
     {
-        Vector3 temp = myTransform.position;
-        temp.x = rectangle.xMin;
+        Vector3 position = myTransform.position;
+        position.x = rectangle.xMin;
 
         if (randomSpeed)
             speed = Random.RandomRange(rangeSpeed.min, rangeSpeed.max);
 
         if (randomY)
-            temp.y = Random.RandomRange(rectangle.yMin, rectangle.yMax);
+            position.y = Random.RandomRange(rectangle.yMin, rectangle.yMax);
 
-        myTransform.position = temp;
+        myTransform.position = position;
     }
 }

@@ -25,12 +25,12 @@ public class HookShooter : Hook, IReset {
     {
         HookShooterProjectil projectil = Instantiate(projectil_prefab, Player.instance.getPosition(), Quaternion.identity) as HookShooterProjectil;
         Vector2 dirVectot = getPosition() - Player.instance.getPosition();
-        Vector2 dirVectot2 = new Vector2(-dirVectot.y, dirVectot.x).normalized;
+        Vector2 tangent = new Vector2(-dirVectot.y, dirVectot.x).normalized;
 
         if(Player.instance.isClockWise)
         {
-            dirVectot2 *= -1;
+            tangent *= -1;
         }
-        projectil.velocity = dirVectot2*16f;
+        projectil.velocity = tangent*16f;
     }
 }

@@ -19,9 +19,9 @@ public class ItemData
 
 
     public ItemData() { }
-    public ItemData(int id)
+    public ItemData(int idPrefab)
     {
-        this.idPrefab = id;
+        this.idPrefab = idPrefab;
     
     }
     public ItemData(Transform transform, int idPrefab)
