@@ -16,12 +16,12 @@ public class EditorManager : MonoBehaviour {
         Vector3 position = new Vector3(Screen.width / 2, Screen.height / 2, 5);
         position = camera.ScreenToWorldPoint(position);
         position.z = 0;
-        GameObject gameObject =(GameObject) Instantiate(go, position, Quaternion.identity);
-        if (gameObject.GetComponent<Drag>() == null)
+        GameObject newObject =(GameObject) Instantiate(go, position, Quaternion.identity);
+        if (newObject.GetComponent<Drag>() == null)
         {
-            gameObject.AddComponent<Drag>();
+            newObject.AddComponent<Drag>();
         }
-        gameObject.transform.parent = level.transform;
+        newObject.transform.parent = level.transform;
     }
 
     
