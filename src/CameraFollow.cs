@@ -71,25 +71,25 @@ public class CameraFollow : IObject {
 			return;
 		}
 
-		Vector2 ratioVelocity;
+		Vector2 targetPosition;
 
 		if(follow.hook != null)
 		{
 			 s*=0.5f;
-			 ratioVelocity =follow.hook.getPosition();
+			 targetPosition =follow.hook.getPosition();
 
 		}
 		else
 		{
-			ratioVelocity = follow.getPosition();
+			targetPosition = follow.getPosition();
 				//secondly we apply a tendence to the velocity of the player
-			ratioVelocity += follow.myRigidBody.velocity.toVector2()*ratioSpeed;
+			targetPosition += follow.myRigidBody.velocity.toVector2()*ratioSpeed;
 		}
 	
 
 		Vector2 pos = getPosition();
 
-		Vector2 dif = (ratioVelocity - pos);
+		Vector2 dif = (targetPosition - pos);
 
 		if(dif.magnitude > 0.1f)
 		{
@@ -174,15 +174,12 @@ public class CameraFollow : IObject {
 			
 			Bounds boundsBackground = spriteBackground.GetBounds();
 
-			Rect rectBackground = RectExtend.boundsToRect(boundsBackground);
-
 			Camera cameraSelected = Camera.main;
 
 			float zCam = Mathf.Abs(spriteBackground.gameObject.transform.position.z - cameraSelected.transform.position.z);
 
 			Vector3 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, zCam));
 			Vector3 botton = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, zCam));
-			Vector3 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, zCam));
 			Vector3 left = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, zCam));
 
 			float width = Mathf.Abs(botton.x - min.x);

@@ -116,7 +116,6 @@ public class HookBomb : Hook, IReset
     {
         try
         {
-            Player player = Level.getInstance().player;
             Level.getInstance().hooks.Remove(this);
         }
         catch (Exception e)
@@ -128,7 +127,7 @@ public class HookBomb : Hook, IReset
     }
     public void displayEffect()
     {
-        UnityEngine.Object o = Instantiate(effect, getPosition(defaultZ - 0.3f), Quaternion.identity);
+        Instantiate(effect, getPosition(defaultZ - 0.3f), Quaternion.identity);
     }
 
     private void destroy()
