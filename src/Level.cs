@@ -177,7 +177,6 @@ public class Level : MonoBehaviour,IReset {
     /// <param name="killer">Killer.</param>
     public void onDeadListener(Player player,IObject killer)
     {
-        String message = killer == null ? "fall" : string.Empty + killer.name;
         Debug.Log("[Level]On DEAD");
     setState(LevelState.END_DEAD);
         
@@ -188,24 +187,24 @@ public class Level : MonoBehaviour,IReset {
     /// Raises the collected coins listener event.
     /// </summary>
     /// <param name="player">Player.</param>
-    /// <param name="gems">Gems.</param>
-    public void onCollectedCoinsListener(Player player,Gem gems)
+    /// <param name="gem">Gem.</param>
+    public void onCollectedCoinsListener(Player player,Gem gem)
     {
 
-        if (!gems.isRed)
+        if (!gem.isRed)
         {
             numberGemsCollected += 1;
         }
         else
         {
-            if (!redGemCollected.Contains(gems.id) )
+            if (!redGemCollected.Contains(gem.id) )
             {
-                redGemCollected.Add(gems.id);
+                redGemCollected.Add(gem.id);
             }
         }
        
         if (getUI() != null)
-            getUI().gemsCollected(this, gems);
+            getUI().gemsCollected(this, gem);
 
     }
 
@@ -382,8 +381,7 @@ public class Level : MonoBehaviour,IReset {
         Debug.Log("popupKey null? " + (popupKey == null));
         if (popupKey == null)
         {
-            Key l = gameObject.GetComponentInChildren<Key>();
-            popupKey = l;
+            popupKey = gameObject.GetComponentInChildren<Key>();
             if(popupKey != null)
                 toReset.Add(popupKey);
             Component[] keys =  gameObject.GetComponentsInChildren<Key>();
@@ -732,14 +730,13 @@ public class Level : MonoBehaviour,IReset {
         setState(LevelState.RUNNING);
         foreach (IReset current in toReset)
         {
-            IReset c = current as IReset;
             try
             {
-                Debug.Log("reset:" + c);
-                c.reset();
+                Debug.Log("reset:" + current);
+                current.reset();
             }
             catch (Exception e) {
-                Debug.LogError("COULDN'T RESET : "+e+" ->  "+c);
+                Debug.LogError("COULDN'T RESET : "+e+" ->  "+current);
             }
         }
         Debug.LogError("CAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAA");
@@ -813,11 +810,8 @@ public class Level : MonoBehaviour,IReset {
         try
         {
             var com = Camera.main.GetComponent<CameraFollow>();
-            var c = com.enabled;
             com.enabled = true;
             com.gameObject.SetActive(true);
-            c = com.enabled;
-            c = c;
         }
         catch (Exception e)
         {
