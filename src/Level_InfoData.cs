@@ -313,14 +313,14 @@ public class Level_InfoData
 
     internal void setScoreLevelFinish(float time, int gems, bool redGemsCollected)
     {
-        bool firstgemmedal = playerHasMedalGem();
-        bool firsttimemedal = playerHasMedalTime();
-        bool firsthasredgem = playerHasRedGem();
+        bool hadMedalGem = playerHasMedalGem();
+        bool hadMedalTime = playerHasMedalTime();
+        bool hadRedGem = playerHasRedGem();
         getDataPlayer().setScoreLevelFinish(time, gems, redGemsCollected);
 
-        firstGemMedal = (!firstgemmedal && playerHasMedalGem());
-        firstTimeMedal = (!firsttimemedal && playerHasMedalTime());
-        firstHasRedGem = (!firsthasredgem && playerHasRedGem());
+        firstGemMedal = (!hadMedalGem && playerHasMedalGem());
+        firstTimeMedal = (!hadMedalTime && playerHasMedalTime());
+        firstHasRedGem = (!hadRedGem && playerHasRedGem());
     }
 
     internal string getDebugPlayerData()
