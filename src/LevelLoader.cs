@@ -33,7 +33,7 @@ public class LevelLoader : MonoBehaviour, ICreatePrefab
 	#endregion
 
 	#region listener
-	private void loadingPrefabDone(int obj)
+	private void loadingPrefabDone(int jobId)
 	{
 		AssetsManager.Instance.OnLoadingFinishJobId -= loadingPrefabDone;
 		AssetsManager.Instance.OnLoadingProgess -= loadingAssetsProgress;

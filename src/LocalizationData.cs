@@ -25,8 +25,8 @@ public class LocalizationData : ScriptableObject
 	public void init()
 	{
 		dic.Clear();
-		int i = ids.Count;
-		for(int j=0;j<i;j++)
+		int count = ids.Count;
+		for(int j=0;j<count;j++)
 		{
 			dic.Add(ids[j], j);
 		}

@@ -12,11 +12,11 @@ public class MoverCircle : IMover
 			myTransform.eulerAngles = new Vector3(0,0,Level.timeLevel*speed);
 		}else
 		{
-			float indice = Time.time*speed;
+			float angle = Time.time*speed;
 			if(isLocal){
-				myTransform.localPosition = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin( indice) * radius,-Mathf.Cos(indice)*radius);
+				myTransform.localPosition = Vector2Extender.toVector3(positionPivot,myTransform.localPosition.z) + new Vector3(Mathf.Sin( angle) * radius,-Mathf.Cos(angle)*radius);
 			}else{
-				myTransform.position = Vector2Extender.toVector3(positionPivot,myTransform.position.z) + new Vector3(Mathf.Sin(indice) * radius,-Mathf.Cos(indice)*radius);
+				myTransform.position = Vector2Extender.toVector3(positionPivot,myTransform.position.z) + new Vector3(Mathf.Sin(angle) * radius,-Mathf.Cos(angle)*radius);
 			}
 		}
 	}

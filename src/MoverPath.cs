@@ -41,7 +41,7 @@ public class MoverPath : IMover, IReset, ISaveable
         }
 	}
 
-    private void moveTo(Vector2 vector2)
+    private void moveTo(Vector2 destination)
     {
         Vector2 direction = (currentPosition - currentObject.getPosition()).normalized;
         float amout = speed * Time.deltaTime;
