@@ -34,8 +34,7 @@ public class MusicSwitcher : MonoBehaviour {
 
     public IEnumerator LoadAudio()
     {
-        Object s = Resources.Load("sound/music/" + nameClip, typeof(AudioClip));
-        AudioClip loaded = s as AudioClip;
+        AudioClip loaded = Resources.Load("sound/music/" + nameClip, typeof(AudioClip)) as AudioClip;
         yield return new WaitForEndOfFrame();
         switchAudioClip(loaded);
     }

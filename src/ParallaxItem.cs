@@ -21,7 +21,6 @@ public class ParallaxItem : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 basepoints = transform.position;
 		Vector3 camposition = camera.transform.position;
 
 		float offX = parallaxX ? camposition.x * z : 0;
