@@ -55,8 +55,6 @@ public class UI_InfoBar : MonoBehaviour
 
         float ratioNewBar = width * ratioScreenBarForSize / widthOld;
 
-        float ratio = ratioNewBar;
-
         Vector3 scaleTemp = toolbar.transform.localScale;
         scaleTemp *= ratioNewBar;
         toolbar.transform.localScale = scaleTemp;
@@ -82,7 +80,7 @@ public class UI_InfoBar : MonoBehaviour
         {
             toolbar.GetComponent<tk2dUIItem>().OnClick -= infoBarClicked;
         }
-        catch (System.Exception e_e_e) { }
+        catch (System.Exception e) { }
     }
     private void infoBarClicked()
     {

@@ -35,11 +35,8 @@ public class UI_MapOption : MonoBehaviour
         float dist = Mathf.Abs(this.transform.position.z - Camera.main.transform.position.z);
 
         Vector3 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f, dist));
-        Vector3 topRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, dist));
-        float width = Mathf.Abs(bottomLeft.x - topRight.x);
 
         RectCamera rectCam = toolbar.GetComponent<RectCamera>();
-        float widthOld = rectCam.rectangle.width;
 
         Vector3 positionTemp = toolbar.transform.position;
         positionTemp.x = bottomLeft.x + (rectCam.rectangle.width * 0.5f);
@@ -111,7 +108,7 @@ public class UI_MapOption : MonoBehaviour
         SA_Singleton<GooglePlayManager>.instance.showAchievementsUI();
 
         try { }
-        catch (System.Exception e_e_e) { }
+        catch (System.Exception e) { }
     }
 
     private void buttonChallengeClicked()
