@@ -126,15 +126,15 @@ public class UI_Intro : MonoBehaviour {
         Camera camera = Camera.main;
         // Get Camera distance to the point to keep aspect ratio
         float dist = Mathf.Abs(camera.transform.position.z);
-        // Both points lie on the bottom edge at the camera's depth, so height holds the visible
+        // Both points lie on the bottom edge at the camera's depth, so width holds the visible
         // width in world units.
-        Vector3 LT = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist));
-        Vector3 BR = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, dist));
-        float height = Mathf.Abs(BR.x - LT.x);
+        Vector3 bottomLeft = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, dist));
+        Vector3 bottomRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, dist));
+        float width = Mathf.Abs(bottomRight.x - bottomLeft.x);
 
         // A visible width of 35 with sizeWAtZero 17.5 gives 0.5, so a camera at z -10 moves to -5
         // and the visible width shrinks to 17.5.
-        float z = sizeWAtZero / height;
+        float z = sizeWAtZero / width;
 
 
         Vector3 new_pos = camera.transform.position;
