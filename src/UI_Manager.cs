@@ -37,8 +37,8 @@ public class UI_Manager : MonoBehaviour
             }
             else
             {
-                bool m_touch = touches[currentTouch.fingerId].end(currentTouch);
-                if (m_touch)
+                bool isClick = touches[currentTouch.fingerId].end(currentTouch);
+                if (isClick)
                 {
                     IClick click = touches[currentTouch.fingerId].touching.GetComponent(typeof(IClick)) as IClick;
                     if (click != null)
@@ -129,7 +129,6 @@ public class UI_Manager : MonoBehaviour
 
         internal void update(Touch t)
         {
-            float elapsed = Time.time - time;
             deltaPosition = this.touch.position - t.position;
             this.touch = t;
         }
