@@ -248,20 +248,19 @@ public class UI_MapScroll : MonoBehaviour
         // z position of the camera 
         float distance;
 
-        // Return he low-left corner, upper-right corner, and upper-left corner of map
-        Vector3 lowLeftM, highRiM, highLeftM, lowRiM;
+        // Return he low-left corner, low-right corner, and upper-left corner of map
+        Vector3 lowLeftM, lowRiM, highLeftM;
 
         // The camera sits at negative z, so this distance projects the viewport corners onto the
         // world plane z = 0.
         distance = -myCamera.transform.position.z;
 
         lowLeftM = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distance));
-        highRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, distance));
+        lowRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, distance));
 
-        lowRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distance));
         highLeftM = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, distance));
 
-        return rectCameraLimit =  new Rect(lowLeftM.x, lowLeftM.y,Mathf.Abs(highRiM.x - lowLeftM.x), Mathf.Abs(lowLeftM.y - highLeftM.y));
+        return rectCameraLimit =  new Rect(lowLeftM.x, lowLeftM.y,Mathf.Abs(lowRiM.x - lowLeftM.x), Mathf.Abs(lowLeftM.y - highLeftM.y));
     }
 
     public void initCameraLimit() {
@@ -271,33 +270,31 @@ public class UI_MapScroll : MonoBehaviour
         // z position of the camera 
         float distance;
 
-        // Return he low-left corner, upper-right corner, and upper-left corner of map
-        Vector3 lowLeftM, highRiM, highLeftM, lowRiM;
+        // Return he low-left corner, low-right corner, and upper-left corner of map
+        Vector3 lowLeftM, lowRiM, highLeftM;
 
         distance = -myCamera.transform.position.z;
 
         lowLeftM = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distance));
-        highRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, distance));
+        lowRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, distance));
 
-        lowRiM = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distance));
         highLeftM = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, distance));
 
         // create the rect limit area
-        rectCameraLimit = new Rect(lowLeftM.x, lowLeftM.y, Mathf.Abs(highRiM.x - lowLeftM.x), Mathf.Abs(lowLeftM.y - highLeftM.y));
+        rectCameraLimit = new Rect(lowLeftM.x, lowLeftM.y, Mathf.Abs(lowRiM.x - lowLeftM.x), Mathf.Abs(lowLeftM.y - highLeftM.y));
 
         // get the size of the map
-        var test = this.rectCameraLimit;
         Rect mapRect = map.GetComponent<RectCamera>().rectangle;
 
         // For example, a map 40 units wide seen through a view 10 units wide gives 4, so the
         // camera moves four times farther away and a perspective view widens to 40 units.
         float rapport = mapRect.width / rectCameraLimit.width;
 
-        Vector3 tempV3 = myCamera.transform.position;
+        Vector3 cameraPosition = myCamera.transform.position;
 
-        tempV3.z *= rapport;
+        cameraPosition.z *= rapport;
 
-        myCamera.transform.position = tempV3;
+        myCamera.transform.position = cameraPosition;
     }
 
     public Vector2 RectOutOfCamera(Rect rect, float zPosition) {
@@ -316,18 +313,18 @@ public class UI_MapScroll : MonoBehaviour
     /// Debug draw the specified rect.
     /// </summary>
     public void debugDrawRect(Rect rect, float zPosition = 0, Color color = new Color()) {
-        Vector3 tempVector1 = new Vector3(rect.xMin, rect.yMin, zPosition);
-        Vector3 tempVector2 = new Vector3(rect.xMax, rect.yMin, zPosition);
-        Vector3 tempVector3 = new Vector3(rect.xMax, rect.yMax, zPosition);
-        Vector3 tempVector4 = new Vector3(rect.xMin, rect.yMax, zPosition);
+        Vector3 bottomLeft = new Vector3(rect.xMin, rect.yMin, zPosition);
+        Vector3 bottomRight = new Vector3(rect.xMax, rect.yMin, zPosition);
+        Vector3 topRight = new Vector3(rect.xMax, rect.yMax, zPosition);
+        Vector3 topLeft = new Vector3(rect.xMin, rect.yMax, zPosition);
         
         // Debug.DrawLine with no duration shows for one frame in the Scene view; the default
         // colour is transparent black.
-        Debug.DrawLine(tempVector1, tempVector2, color);
-        Debug.DrawLine(tempVector3, tempVector4, color);
+        Debug.DrawLine(bottomLeft, bottomRight, color);
+        Debug.DrawLine(topRight, topLeft, color);
 
-        Debug.DrawLine(tempVector1, tempVector4, color);
-        Debug.DrawLine(tempVector3, tempVector2, color);
+        Debug.DrawLine(bottomLeft, topLeft, color);
+        Debug.DrawLine(topRight, bottomRight, color);
     }
     
     public void debugCameraLimit() {
@@ -360,13 +357,13 @@ public class UI_MapScroll : MonoBehaviour
         
         debugDrawRect(mapBound, 0, Color.green);
         
-        Vector2 tempVetor;
+        Vector2 offset;
 
         // When the view sticks out of the map, RectInside supplies the offset that the camera is
         // translated by.
-        if (!RectExtend.RectInside(rectCameraLimit, mapBound,out tempVetor)) {
+        if (!RectExtend.RectInside(rectCameraLimit, mapBound,out offset)) {
             debugDrawRect(rectCameraLimit, 0, Color.red);
-            myCamera.transform.Translate(tempVetor);
+            myCamera.transform.Translate(offset);
         } else {
             debugDrawRect(rectCameraLimit, 0, Color.green);
         }
@@ -396,11 +393,11 @@ public class UI_MapScroll : MonoBehaviour
         debugDrawRect(mapBound, 0, Color.green);
         
 
-        Vector2 tempVetor;
+        Vector2 offset;
 
-        if (!RectExtend.RectInside(rectCameraLimit, mapBound,out tempVetor)) {
+        if (!RectExtend.RectInside(rectCameraLimit, mapBound,out offset)) {
             debugDrawRect(rectCameraLimit, 0, Color.red);
-            result +=  tempVetor.toVector3();
+            result +=  offset.toVector3();
         } else {
             debugDrawRect(rectCameraLimit, 0, Color.green);
         }
