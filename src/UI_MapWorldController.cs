@@ -354,9 +354,9 @@ public class UI_MapWorldController : MonoBehaviour
                         level.levelDescription.unlock();
 
 
-                    UI_ButtonLevel b = null;
+                    UI_ButtonLevel previous = null;
 
-                    buttonCurrent.setData(level.id, level, i, b, map.path);
+                    buttonCurrent.setData(level.id, level, i, previous, map.path);
                     i++;
 
                     // If several paths contain the selected id, the last one bound wins.
