@@ -61,7 +61,7 @@ using System;
         {
             Vector3 effectPos = getPosition() + (new Vector2(vectorForce.x, vectorForce.y) * 2);
             effectPos.z = transform.position.z - 0.3f;
-            ParticleSystem eff = (ParticleSystem)Instantiate(effect, effectPos, Quaternion.identity);
+            Instantiate(effect, effectPos, Quaternion.identity);
         }
 
         public Vector3 getForceVector()
@@ -71,8 +71,8 @@ using System;
         public Vector3 getForceVectorEditor()
         {
             
-            float eulerAngleInDeg = transform.eulerAngles.z * Mathf.Deg2Rad;
-            return new Vector3(-Mathf.Sin(eulerAngleInDeg), Mathf.Cos(eulerAngleInDeg), 0);
+            float eulerAngleInRad = transform.eulerAngles.z * Mathf.Deg2Rad;
+            return new Vector3(-Mathf.Sin(eulerAngleInRad), Mathf.Cos(eulerAngleInRad), 0);
         }
 
         public ICreateComponent getCreator()
