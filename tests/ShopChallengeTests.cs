@@ -1,4 +1,4 @@
-// Jobs 13, 14 and 15 (shop, challenges, achievements) from the start, driven by its commands, then the
+// Shop, challenges and achievements from the start, driven by its commands, then the
 // rules they rest on: a character's ways to unlock, the shop's lock marks and lock reasons, the
 // challenge index kept within the list, each achievement condition and the purchase staying unpaid.
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using GameStart;
 using UnityEngine;
 using Xunit;
 
-public class Job13to15ShopChallengeTests : World
+public class ShopChallengeTests : World
 {
     // The game's paid and shared marks live in statics for the process, as in Unity: each test starts unpaid.
     public override void Dispose()
@@ -55,7 +55,7 @@ public class Job13to15ShopChallengeTests : World
     }
 
     [Fact]
-    public void Job13_ShopIconsSelectShareEquipBuyQuitAndTheCharacterInPlay()
+    public void ShopIconsSelectShareEquipBuyQuitAndTheCharacterInPlay()
     {
         PlayerPrefs.SetInt("player_gems", 3);
         Program.Boot("Shop");
@@ -98,7 +98,7 @@ public class Job13to15ShopChallengeTests : World
     static GPScore Board() => Services.GetLeaderBoard("leaderboard_challenge_1").GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
 
     [Fact]
-    public void Job14_ChallengeBrowsePlayWinSaveSendLeaderboardGoogleAndQuit()
+    public void ChallengeBrowsePlayWinSaveSendLeaderboardGoogleAndQuit()
     {
         Program.Boot("Challenge");
         Do("wait 1");
@@ -142,7 +142,7 @@ public class Job13to15ShopChallengeTests : World
     }
 
     [Fact]
-    public void Job15_AchievementsConnectAtStartAreWonAfterAWinSentAndTheMapButtonOpensThem()
+    public void AchievementsConnectAtStartAreWonAfterAWinSentAndTheMapButtonOpensThem()
     {
         PlayerPrefs.SetInt("player_gems", 10);
         PlayerPrefs.SetInt("player_redGems", 1);

@@ -1,4 +1,4 @@
-// Jobs 3, 10, 11 and 12 (story intro, tutorials, boss level, ending) from the start, driven by its
+// Story intro, tutorials, boss level and ending from the start, driven by its
 // commands as a user types them, then the rules they rest on: the elder's replay, the tutorial steps
 // by dialogue id, the boss's damage and death, the weak spots' eye states and the arms' loop.
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using Record = Assets.Script.Tutorial.Record;
 
-public class Job03Job10to12StoryTests : World
+public class StoryTests : World
 {
     static void Do(params string[] lines)
     {
@@ -63,7 +63,7 @@ public class Job03Job10to12StoryTests : World
     }
 
     [Fact]
-    public void Job03_StoryIntroSaysSixLinesRunsThePuppetSwitchesTheMusicTintsThenOpensTheMap()
+    public void StoryIntroSaysSixLinesRunsThePuppetSwitchesTheMusicTintsThenOpensTheMap()
     {
         Program.Boot("Story");
         Story_v2 story = Object.FindObjectOfType<Story_v2>();
@@ -88,7 +88,7 @@ public class Job03Job10to12StoryTests : World
     }
 
     [Fact]
-    public void Job12_EndingSaysFiveLinesRaisesTheThroneWithThePlayerThenOpensTheMap()
+    public void EndingSaysFiveLinesRaisesTheThroneWithThePlayerThenOpensTheMap()
     {
         Program.Boot("StoryEnd");
         Story_End story = Object.FindObjectOfType<Story_End>();
@@ -103,7 +103,7 @@ public class Job03Job10to12StoryTests : World
     }
 
     [Fact]
-    public void Job10_Tutorial1TalksSlidesTheHooksReplaysTheElderThenPlaysToTheGemGoalAndWins()
+    public void Tutorial1TalksSlidesTheHooksReplaysTheElderThenPlaysToTheGemGoalAndWins()
     {
         Program.Boot("Map");
         Do("wait 1", "click level_1", "click button_go", "wait 3");
@@ -141,7 +141,7 @@ public class Job03Job10to12StoryTests : World
     }
 
     [Fact]
-    public void Job11_BossLevelTalksOpensTheDoorFightsExplodesWinsAndNextOpensTheEnding()
+    public void BossLevelTalksOpensTheDoorFightsExplodesWinsAndNextOpensTheEnding()
     {
         PlayLevel(Game.ID_LEVEL_BOSS);
         BossManager manager = Object.FindObjectOfType<BossManager>();

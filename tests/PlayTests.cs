@@ -1,4 +1,4 @@
-// Jobs 6, 7, 8 and 16 (play a level, finish it, pause, music per world) from the start, driven by its
+// Play a level, finish it, pause and music per world from the start, driven by its
 // commands on the map's first plain level (Forest 1: the player under a hook whose turn passes the
 // door, six gems and the key), then the rules they rest on.
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using GameStart;
 using UnityEngine;
 using Xunit;
 
-public class Job06to08PlayTests : World
+public class PlayTests : World
 {
     static void Do(params string[] lines) => System.Array.ForEach(lines, line => Program.Command(line, TextWriter.Null));
     static GameObject Obj(string name) => Program.Find(name, false);
@@ -42,7 +42,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job06_LoadingReadyHookSwingLetGoGemsAndTheReaper()
+    public void LoadingReadyHookSwingLetGoGemsAndTheReaper()
     {
         Play();
         Assert.EndsWith("%", Text("loading_progress"));
@@ -88,7 +88,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job06_ALevelWithADoorAndNoKeyGetsReadyAndAPlayerWithoutATrailRuns()
+    public void ALevelWithADoorAndNoKeyGetsReadyAndAPlayerWithoutATrailRuns()
     {
         PlayerPrefs.SetInt("player_gems", 3);
         Program.Boot("Map");
@@ -104,7 +104,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job07_TheWinSavesUnlocksShowsTheEndPanelAndNextPlaysOnOrEnds()
+    public void TheWinSavesUnlocksShowsTheEndPanelAndNextPlaysOnOrEnds()
     {
         Play("wait 1");
         Win();
@@ -147,7 +147,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job08_PauseStopsTheLevelAndResumesRestartsOrGoesToTheMap()
+    public void PauseStopsTheLevelAndResumesRestartsOrGoesToTheMap()
     {
         Play("wait 1", "click button_ready", "wait 0.3", "click button_pause", "wait 0.1");
         Vector3 at = P.transform.position;
@@ -168,7 +168,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job08_WithoutAReadyButtonTheLevelStartsAndPausesAsEver()
+    public void WithoutAReadyButtonTheLevelStartsAndPausesAsEver()
     {
         Play();
         UI_GameController.getInstance().ready = null;
@@ -177,7 +177,7 @@ public class Job06to08PlayTests : World
     }
 
     [Fact]
-    public void Job16_EachWorldPlaysItsMusicAndTheWinJingleGoesBackToIt()
+    public void EachWorldPlaysItsMusicAndTheWinJingleGoesBackToIt()
     {
         Play("wait 1");
         Assert.Equal("Forest", Music());

@@ -1,4 +1,4 @@
-// Jobs 1, 2, 4 and 5 (splash and title, title buttons, map, map toolbar) from the start, driven by
+// Splash and title, title buttons, map and map toolbar from the start, driven by
 // its commands as a user types them; a second run is a reset world booted on the same PlayerPrefs file.
 using System.Collections.Generic;
 using System.IO;
@@ -7,7 +7,7 @@ using GameStart;
 using UnityEngine;
 using Xunit;
 
-public class Job01to05MenuMapTests : World
+public class MenuMapTests : World
 {
     static string Do(params string[] lines)
     {
@@ -52,7 +52,7 @@ public class Job01to05MenuMapTests : World
     }
 
     [Fact]
-    public void Job01_SplashLoadsTheTitleWhichSlidesInItsButtonsAndPlaysTheLogo()
+    public void SplashLoadsTheTitleWhichSlidesInItsButtonsAndPlaysTheLogo()
     {
         Program.Boot();
         Assert.Equal("Splash", Application.loadedLevelName);
@@ -73,7 +73,7 @@ public class Job01to05MenuMapTests : World
     }
 
     [Fact]
-    public void Job02_StartOpensTheStoryOnceAndSwitchesStayInTheNextRun()
+    public void StartOpensTheStoryOnceAndSwitchesStayInTheNextRun()
     {
         Program.Boot();
         Do("wait 3");
@@ -98,7 +98,7 @@ public class Job01to05MenuMapTests : World
     }
 
     [Fact]
-    public void Job02_ExitEndsTheProgram()
+    public void ExitEndsTheProgram()
     {
         Program.Boot();
         Do("wait 3");
@@ -107,7 +107,7 @@ public class Job01to05MenuMapTests : World
     }
 
     [Fact]
-    public void Job04_MapIntroLevelPanelGoAndClose()
+    public void MapIntroLevelPanelGoAndClose()
     {
         Program.Boot("Map");
         Do("wait 2");
@@ -212,7 +212,7 @@ public class Job01to05MenuMapTests : World
     }
 
     [Fact]
-    public void Job05_ToolbarOpensChallengesShopAchievementsOptionsAndExitsToTitle()
+    public void ToolbarOpensChallengesShopAchievementsOptionsAndExitsToTitle()
     {
         Program.Boot("Map");
         Do("wait 1", "click button_challenge", "wait 0.1");

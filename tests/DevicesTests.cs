@@ -1,11 +1,11 @@
-// Job 9 (level devices and hazards) from the start: Forest 2 played with its commands (gear and
+// Level devices and hazards from the start: Forest 2 played with its commands (gear and
 // drawbridge, lever), then the rules the devices rest on, each on the start's level that holds it.
 using System.IO;
 using GameStart;
 using UnityEngine;
 using Xunit;
 
-public class Job09DevicesTests : World
+public class DevicesTests : World
 {
     static void Do(params string[] lines)
     {
@@ -37,7 +37,7 @@ public class Job09DevicesTests : World
     }
 
     [Fact]
-    public void Job09_ForestTwo_GearRaisesTheBridgeWhileSwungAndTheTappedLeverLightsItsHookForItsTime()
+    public void ForestTwo_GearRaisesTheBridgeWhileSwungAndTheTappedLeverLightsItsHookForItsTime()
     {
         PlayLevel(5);
         Drawbridge bridge = Item<Drawbridge>("Drawbridge");

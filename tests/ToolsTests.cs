@@ -1,4 +1,4 @@
-// Jobs 17 to 22 (localization, level editor, recorder, screenshot, level data tools, small components)
+// Localization, level editor, recorder, screenshot, level data tools and small components,
 // from the start, then the rules they rest on.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ using H = RectCamera.SIDE_MAGNET_HORIZONTAL;
 using Record = Assets.Script.Tutorial.Record;
 using V = RectCamera.SIDE_MAGNET_VERTICAL;
 
-public class Job17to22ToolsTests : World
+public class ToolsTests : World
 {
     readonly string lang = Environment.GetEnvironmentVariable("LANG");
 
@@ -41,7 +41,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job17_TextsFollowTheSystemLanguageAndTheCsvComesBackOutAsRead()
+    public void TextsFollowTheSystemLanguageAndTheCsvComesBackOutAsRead()
     {
         Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
         Program.Boot("Menu");
@@ -66,7 +66,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job18_TheEditorOpensItsToolboxCreatesDragsPlaysAndStops()
+    public void TheEditorOpensItsToolboxCreatesDragsPlaysAndStops()
     {
         Program.Boot("Editor");
         Do("wait 1.1");
@@ -94,7 +94,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job19_XRecordsTheFlightIntoTheRecordTheTutorialElderReplays()
+    public void XRecordsTheFlightIntoTheRecordTheTutorialElderReplays()
     {
         PlayLevel(4);
         Recorder recorder = Player.instance.GetComponent<Recorder>();
@@ -120,7 +120,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job20_KSavesAPngOfTheWholeLevelUnderScreens()
+    public void KSavesAPngOfTheWholeLevelUnderScreens()
     {
         string root = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(root, "Data"));
@@ -137,7 +137,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job21_AssetIdsTheCsvAndPathReorderingWorkOnTheStartsWorld()
+    public void AssetIdsTheCsvAndPathReorderingWorkOnTheStartsWorld()
     {
         Program.Boot("Map");
         int hook = Prefabs.Id("Hook"), count = Prefabs.Assets.assets.Count;
@@ -156,7 +156,7 @@ public class Job17to22ToolsTests : World
     }
 
     [Fact]
-    public void Job22_SmallComponentsDoTheirPartOnTheTitleAndTheMap()
+    public void SmallComponentsDoTheirPartOnTheTitleAndTheMap()
     {
         Program.Boot("Menu");
         Do("wait 3", "click button_rate");
