@@ -35,11 +35,11 @@ public class Level : MonoBehaviour,IReset {
 
         }
 
-        public InfoLevel(int ID1, string nameLevel1, Rect limitLevelCamera1)
+        public InfoLevel(int ID, string nameLevel, Rect limitLevelCamera)
         {
-            this.ID = ID1;
-            this.nameLevel = nameLevel1;
-            this.limitLevelCamera = limitLevelCamera1;
+            this.ID = ID;
+            this.nameLevel = nameLevel;
+            this.limitLevelCamera = limitLevelCamera;
         }
 
         public InfoLevelSerialized Serialized()

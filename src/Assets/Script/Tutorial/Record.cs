@@ -58,15 +58,15 @@ namespace Assets.Script.Tutorial
     [Serializable]
     public class StatePlayerRecord
     {
-        public StatePlayerRecord(float time1, bool hooked)
+        public StatePlayerRecord(float time, bool hooked)
         {
-            time = time1;
+            this.time = time;
             isHook = hooked;
         }
 
-        public StatePlayerRecord(float time1, bool hooked, Vector2 hookPosition)
+        public StatePlayerRecord(float time, bool hooked, Vector2 hookPosition)
         {
-            time = time1;
+            this.time = time;
             isHook = hooked;
             positionHook = hookPosition;
         }
@@ -84,9 +84,9 @@ namespace Assets.Script.Tutorial
     public class InfoPosition
     {
 
-        public InfoPosition(float time1, Vector2 playerPosition)
+        public InfoPosition(float time, Vector2 playerPosition)
         {
-            time = time1;
+            this.time = time;
             position = playerPosition;
         }
 
