@@ -28,10 +28,12 @@ namespace UnityEngine
         // Hooks for the other stand-ins: before input is latched, after each physics step, after a reset.
         public static event Action BeforeFrame, AfterFixedUpdate, OnReset;
 
-        // The world to nothing: objects (destroyed without messages), scenes, time, input, physics,
-        // the Resources registry, the PlayerPrefs cache (read again from its file), Random's seed.
+        // The world to nothing: objects (destroyed as a quitting player destroys them, OnDisable then
+        // OnDestroy), scenes, time, input, physics, the Resources registry, the PlayerPrefs cache (read
+        // again from its file), Random's seed.
         public static void Reset()
         {
+            objects.FindAll(go => go.transform.parent == null).ForEach(DestroyNow);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;

@@ -13,8 +13,6 @@ public abstract class World : IDisposable
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
         EngineHost.Reset();
-        // A static of the game's, cleared by BossManager.OnDestroy, which a reset world does not send.
-        Assets.Script.Tutorial.BossManager.storyDone = false;
     }
 
     public virtual void Dispose()
